@@ -1,0 +1,18 @@
+/*
+ * A component whose Start and Update are empty, so it does nothing.
+ */
+using UnityEngine;
+
+public class RogueHUD : MonoBehaviour {
+
+
+	// Use this for initialization
+	void Start () {
+	    
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	    
+	}
+}
