@@ -40,16 +40,16 @@ public class LevelObject : MonoBehaviour
 	public static string Monster_SmallSlime = "SmallSlime";
 
 	public static string Item_Boots 			= "Boots";
-	public static string Item_AngryRock 		= "AngryRock";
+	public const string Item_AngryRock 		= "AngryRock";
 	public static string Item_Torchlight 		= "Torchlight";
-	public static string Item_ScrollMeteorit	= "ScrollMeteorit";
-	public static string Item_ScrollPush		= "ScrollPush";
+	public const string Item_ScrollMeteorit	= "ScrollMeteorit";
+	public const string Item_ScrollPush		= "ScrollPush";
 	public static string Item_Shield 			= "Shield";
 	public static string Item_Gold 				= "Gold";
 	public static string Item_Hammer			= "Hammer";
 	public static string Item_Key			 	= "Key";
-	public static string Item_PotionLife		= "PotionLife";
-	public static string Item_ElixirLife		= "ElixirLife";
+	public const string Item_PotionLife		= "PotionLife";
+	public const string Item_ElixirLife		= "ElixirLife";
 
 	public static string Other_Chest 		= "Chest";
 	public static string Other_Door 		= "Door";
@@ -63,6 +63,10 @@ public class LevelObject : MonoBehaviour
 	public static string Other_Trader 		= "Trader";
 	public static string Other_Web 			= "Web";
 	public static string Other_Hero 		= "Hero";
+	public static string Other_Blood 		= "Blood";
+	public static string Other_SlimeBlood 	= "SlimeBlood";
+	public static string Other_Cinder 		= "Cinder";
+	public static string Other_Bones 		= "Bones";
 
 	public static string Other_Jewel 		= "Jewel";
 	

@@ -1,0 +1,203 @@
+// The host's part (stands in for the Unity player): builds the start scene from the game's own
+// classes, runs frames and takes typed commands from standard input (see README.md).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+public static class Player
+{
+	public static int Main(string[] args)
+	{
+		string scene = "Logo";
+		string data = null;
+		string save = null;
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			switch (args[i])
+			{
+				case "--scene": scene = args[i + 1]; break;
+				case "--data": data = args[i + 1]; break;
+				case "--save": save = args[i + 1]; break;
+				default: Console.WriteLine("unknown option " + args[i]); return 2;
+			}
+		}
+		Start(scene, data, save);
+		string line;
+		while (!Host.quit_requested && (line = Console.ReadLine()) != null)
+		{
+			Run(line);
+		}
+		Host.ApplicationQuit();
+		return 0;
+	}
+
+	/// <summary>The repo's src/ folder, found upward from the program's folder.</summary>
+	public static string DefaultData()
+	{
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+		{
+			if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj"))) return Path.Combine(d.FullName, "src");
+		}
+		return Path.Combine(Directory.GetCurrentDirectory(), "src");
+	}
+
+	public static void Start(string scene, string data, string save)
+	{
+		Host.Reset();
+		Host.data_path = Path.GetFullPath(data ?? DefaultData());
+		Host.save_path = Path.GetFullPath(save ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dungeon_puzzle"));
+		Directory.CreateDirectory(Host.save_path);
+		Scenes.Register();
+		Host.OpenScene(scene);
+	}
+
+	/// <summary>Runs one command line; see README.md for the commands.</summary>
+	public static void Run(string line)
+	{
+		string[] parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) return;
+		string arg = parts.Length > 1 ? parts[1] : null;
+		switch (parts[0])
+		{
+			case "wait":
+				if (parts.Length == 2 && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Host.Wait(s);
+				else Console.WriteLine("usage: wait SECONDS");
+				return;
+			case "click":
+				if (Target(arg, out GameObject go))
+				{
+					Press(go);
+					Release(go, true);
+				}
+				return;
+			case "hold":
+				if (parts.Length == 3 && Target(arg, out go) && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out s))
+				{
+					Press(go);
+					for (int i = Mathf.RoundToInt(s / Host.frame_time); i > 0 && !Host.quit_requested; i--)
+					{
+						Host.Mouse(go, "OnMouseOver", "OnMouseDrag");
+						Host.Frame();
+					}
+					Release(go, true);
+				}
+				return;
+			case "drag":
+				if (parts.Length == 3 && Target(arg, out go) && Target(parts[2], out GameObject over))
+				{
+					Press(go);
+					Host.Mouse(go, "OnMouseDrag", "OnMouseExit");
+					Host.SetMouse(ScreenPoint(over));
+					Host.Mouse(over, "OnMouseOver");
+					Host.Frame();
+					Release(go, false);
+				}
+				return;
+			case "key":
+				if (Enum.TryParse(arg, out KeyCode key))
+				{
+					Host.PressKey(key);
+					Host.Frame();
+				}
+				else Console.WriteLine("unknown key: " + arg);
+				return;
+			case "show":
+				Show(arg);
+				return;
+			case "scene":
+				Console.WriteLine(Host.active_scene);
+				return;
+			case "quit":
+				Host.quit_requested = true;
+				return;
+		}
+		Console.WriteLine("unknown command: " + parts[0]);
+	}
+
+	static bool Target(string name, out GameObject go)
+	{
+		go = name == null ? null : GameObject.Find(name);
+		if (go == null) Console.WriteLine("no active object named " + name);
+		return go != null;
+	}
+
+	static Vector3 ScreenPoint(GameObject go)
+	{
+		Camera cam = Camera.main;
+		return cam == null ? go.transform.position : cam.WorldToScreenPoint(go.transform.position);
+	}
+
+	static void Press(GameObject go)
+	{
+		Host.SetMouse(ScreenPoint(go));
+		Host.Mouse(go, "OnMouseOver", "OnMouseDown");
+		Host.Frame();
+	}
+
+	static void Release(GameObject go, bool over)
+	{
+		if (over) Host.Mouse(go, "OnMouseUp", "OnMouseUpAsButton", "OnMouseExit");
+		else Host.Mouse(go, "OnMouseUp");
+		Host.Frame();
+	}
+
+	static void Show(string name)
+	{
+		if (name == null)
+		{
+			foreach (GameObject root in Host.Roots()) Print(root, 0);
+			return;
+		}
+		if (Target(name, out GameObject go)) Print(go, 0);
+	}
+
+	static void Print(GameObject go, int depth)
+	{
+		if (!go.activeInHierarchy) return;
+		Vector3 p = go.transform.position;
+		StringBuilder line = new StringBuilder();
+		line.Append(' ', depth * 2).Append(go.name).AppendFormat(CultureInfo.InvariantCulture, " ({0:0.#}, {1:0.#})", p.x, p.y);
+		Describe(go, line);
+		Console.WriteLine(line);
+		foreach (Transform child in go.transform) Print(child.gameObject, depth + 1);
+	}
+
+	/// <summary>What the object shows: its sprite, its text, its alpha when not 1.</summary>
+	static void Describe(GameObject go, StringBuilder line)
+	{
+		Color? color = null;
+		tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
+		if (sprite != null)
+		{
+			line.Append(" sprite=").Append(sprite.sprite_name);
+			color = sprite.color;
+		}
+		Image image = go.GetComponent<Image>();
+		if (image != null)
+		{
+			Sprite sp = image.sprite;
+			line.Append(" image=").Append(sp == null ? "none" : sp.name != string.Empty ? sp.name : sp.texture.width + "x" + sp.texture.height);
+			color = image.color;
+		}
+		SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
+		if (renderer != null && renderer.sprite != null)
+		{
+			line.Append(" sprite=").Append(renderer.sprite.name);
+			color = renderer.color;
+		}
+		string text = go.GetComponent<Text>()?.text ?? go.GetComponent<TextMesh>()?.text ?? go.GetComponent<tk2dTextMesh>()?.text;
+		if (text != null)
+		{
+			line.Append(" text=\"").Append(text.Replace("\n", "\\n")).Append('"');
+			color = go.GetComponent<Text>()?.color ?? go.GetComponent<TextMesh>()?.color ?? go.GetComponent<tk2dTextMesh>().color;
+		}
+		if (color.HasValue && Mathf.Abs(color.Value.a - 1f) > 0.005f)
+		{
+			line.AppendFormat(CultureInfo.InvariantCulture, " alpha={0:0.00}", color.Value.a);
+		}
+	}
+}
