@@ -120,9 +120,35 @@ public static class Player
 
 	static bool Target(string name, out GameObject go)
 	{
-		go = name == null ? null : GameObject.Find(name);
+		go = name == null ? null : name.Contains('@') ? At(name) : GameObject.Find(name);
 		if (go == null) Console.WriteLine("no active object named " + name);
 		return go != null;
+	}
+
+	/// <summary>NAME@X,Y: the active object named NAME at the position (X, Y) that show prints.</summary>
+	static GameObject At(string name)
+	{
+		string[] p = name.Split('@', ',');
+		if (p.Length != 3 || !float.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) || !float.TryParse(p[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) return null;
+		foreach (GameObject root in Host.Roots())
+		{
+			GameObject found = At(root, p[0], x, y);
+			if (found != null) return found;
+		}
+		return null;
+	}
+
+	static GameObject At(GameObject go, string name, float x, float y)
+	{
+		if (!go.activeInHierarchy) return null;
+		Vector3 v = go.transform.position;
+		if (go.name == name && Mathf.Abs(v.x - x) < 0.5f && Mathf.Abs(v.y - y) < 0.5f) return go;
+		foreach (Transform t in go.transform)
+		{
+			GameObject found = At(t.gameObject, name, x, y);
+			if (found != null) return found;
+		}
+		return null;
 	}
 
 	static Vector3 ScreenPoint(GameObject go)
