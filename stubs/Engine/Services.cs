@@ -8,29 +8,27 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.StandIn;
 
-/// <summary>Steam's helper: initialized when the host says Steam is running.</summary>
+/// <summary>Steam's helper: initialized when Steam runs, as the setting STEAM_LANGUAGE (the client's language) says.</summary>
 public class SteamManager : MonoBehaviour
 {
-	public static bool running;
-
-	public static bool Initialized { get { return running; } }
+	public static bool Initialized { get { return Environment.GetEnvironmentVariable("STEAM_LANGUAGE") != null; } }
 }
 
 namespace Steamworks
 {
 	public static class SteamApps
 	{
-		public static string language = "english";
-
 		public static string GetCurrentGameLanguage()
 		{
-			return language;
+			return Environment.GetEnvironmentVariable("STEAM_LANGUAGE") ?? string.Empty;
 		}
 	}
 
+	/// <summary>Achievements change while Steam runs; StoreStats prints those changed since the last store.</summary>
 	public static class SteamUserStats
 	{
 		static readonly Dictionary<string, bool> achievements = new Dictionary<string, bool>();
+		static readonly HashSet<string> changed = new HashSet<string>();
 
 		public static bool GetAchievement(string name, out bool achieved)
 		{
@@ -40,29 +38,54 @@ namespace Steamworks
 
 		public static bool SetAchievement(string name)
 		{
-			achievements[name] = true;
-			return SteamManager.Initialized;
+			return Change(name, true);
 		}
 
 		public static bool ClearAchievement(string name)
 		{
-			achievements[name] = false;
-			return SteamManager.Initialized;
+			return Change(name, false);
+		}
+
+		static bool Change(string name, bool value)
+		{
+			if (!SteamManager.Initialized) return false;
+			achievements[name] = value;
+			changed.Add(name);
+			return true;
 		}
 
 		public static bool StoreStats()
 		{
-			foreach (var a in achievements) Host.Log("[steam] " + a.Key + " " + (a.Value ? "set" : "clear"));
+			foreach (string a in changed) Host.Log("[steam] achievement " + a + " " + (achievements[a] ? "set" : "cleared"));
+			changed.Clear();
 			return SteamManager.Initialized;
 		}
 	}
 }
 
-/// <summary>A plain ad network on this machine: rewarded ads load at once and pay nothing.</summary>
+/// <summary>
+/// A plain ad network on this machine: a rewarded ad loads at once and, watched, approves a reward.
+/// Its events reach the listener object in the next frame, as the SDK's callbacks do.
+/// </summary>
 public static class AppLovin
 {
 	static string listener = string.Empty;
 	static bool ready;
+	static readonly Queue<string> events = new Queue<string>();
+	static Events sender;
+
+	class Events : MonoBehaviour
+	{
+		void Update()
+		{
+			for (int n = events.Count; n > 0; n--)
+			{
+				GameObject go = GameObject.Find(listener);
+				string ev = events.Dequeue();
+				if (go != null) go.SendMessage("onAppLovinEventReceived", ev);
+			}
+		}
+	}
 
 	public static void InitializeSdk()
 	{
@@ -75,8 +98,12 @@ public static class AppLovin
 
 	static void Send(string ev)
 	{
-		GameObject go = GameObject.Find(listener);
-		if (go != null) go.SendMessage("onAppLovinEventReceived", ev);
+		if (sender == null)
+		{
+			sender = new GameObject("AppLovin").AddComponent<Events>();
+			UnityEngine.Object.DontDestroyOnLoad(sender);
+		}
+		events.Enqueue(ev);
 	}
 
 	public static void LoadRewardedInterstitial()
@@ -143,12 +170,6 @@ public static class SPlayerPrefs
 		Directory.CreateDirectory(Application.persistentDataPath);
 		File.WriteAllLines(FilePath, lines);
 	}
-
-	/// <summary>Forgets the cached keys, so the next call reads the file of the save folder.</summary>
-	public static void Reload()
-	{
-		values = null;
-	}
 }
 
 namespace UnityEngine.Analytics
@@ -200,15 +221,16 @@ namespace UnityEngine
 
 		public static SocialPlatforms.ILocalUser localUser { get { return user; } }
 
+		/// <summary>Recorded (printed) only for a signed-in user; the callback says whether it was.</summary>
 		public static void ReportProgress(string id, double progress, Action<bool> callback)
 		{
-			Host.Log("[social] achievement " + id + " " + progress);
+			if (user.authenticated) Host.Log("[social] achievement " + id + " " + progress);
 			callback(user.authenticated);
 		}
 
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
-			Host.Log("[social] score " + board + " " + score);
+			if (user.authenticated) Host.Log("[social] score " + board + " " + score);
 			callback(user.authenticated);
 		}
 	}

@@ -21,8 +21,20 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		/// <summary>Host names that the requests are sent to instead, e.g. a server on this machine.</summary>
-		public static readonly Dictionary<string, string> redirects = new Dictionary<string, string>();
+		/// <summary>
+		/// Where requests to a host name go instead, from the setting WWW_HOSTS ("host=http://127.0.0.1:8066
+		/// other=..."), e.g. to the stand-in server on this machine.
+		/// </summary>
+		static readonly Dictionary<string, string> redirects = new Dictionary<string, string>();
+
+		static WWW()
+		{
+			foreach (string pair in (Environment.GetEnvironmentVariable("WWW_HOSTS") ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] p = pair.Split('=', 2);
+				if (p.Length == 2) redirects[p[0]] = p[1];
+			}
+		}
 
 		public string text = string.Empty;
 		public string error;
@@ -57,10 +69,13 @@ namespace UnityEngine
 	{
 		public static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 		public static string pressed;
-		static int field;
+		static int field, frame;
 
+		/// <summary>The fields of a frame are numbered from 0 in the order they are drawn.</summary>
 		public static string TextField(Rect position, string text, int max_length)
 		{
+			if (frame != Host.frame_count) field = 0;
+			frame = Host.frame_count;
 			int index = field++;
 			if (typed.TryGetValue(index, out string t))
 			{
@@ -72,13 +87,13 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string label)
 		{
-			field = 0;
 			if (pressed != label) return false;
 			pressed = null;
 			return true;
 		}
 	}
 
+	/// <summary>A movie that plays and pauses, printing "[movie] name plays" or "paused" on each change.</summary>
 	public class MovieTexture : Texture
 	{
 		public AudioClip audioClip;
@@ -88,11 +103,13 @@ namespace UnityEngine
 
 		public void Play()
 		{
+			if (!playing) Host.Log("[movie] " + name + " plays");
 			playing = true;
 		}
 
 		public void Pause()
 		{
+			if (playing) Host.Log("[movie] " + name + " paused");
 			playing = false;
 		}
 	}

@@ -105,6 +105,19 @@ public static class Player
 				}
 				else Console.WriteLine("unknown key: " + arg);
 				return;
+			case "type":
+				string[] typed = line.Trim().Split(' ', 3);
+				if (int.TryParse(arg, out int field))
+				{
+					GUI.typed[field] = typed.Length > 2 ? typed[2] : string.Empty;
+					Host.Frame();
+				}
+				else Console.WriteLine("usage: type FIELD [TEXT]");
+				return;
+			case "press":
+				GUI.pressed = arg == null ? null : line.Trim().Substring(6);
+				Host.Frame();
+				return;
 			case "show":
 				Show(arg);
 				return;
@@ -221,6 +234,7 @@ public static class Player
 			line.Append(" text=\"").Append(text.Replace("\n", "\\n")).Append('"');
 			color = go.GetComponent<Text>()?.color ?? go.GetComponent<TextMesh>()?.color ?? go.GetComponent<tk2dTextMesh>().color;
 		}
+		color ??= go.GetComponent<Renderer>()?.material.color;
 		if (color.HasValue && Mathf.Abs(color.Value.a - 1f) > 0.005f)
 		{
 			line.AppendFormat(CultureInfo.InvariantCulture, " alpha={0:0.00}", color.Value.a);
