@@ -27,6 +27,7 @@ public class DialogStartLevelOnGlobalMap : DialogBase {
 		Variables vars = Saver.Instance.vars;
 		level_num = _level_num;
 		txt_title.text = Langs.instance.GetWord("level") + " " + (level_num + 1).ToString();
+		GetComponentInChildren<PreviewLevel>().Create(level_num);
 		//stars
 		if(level_num >= 0 && level_num < vars.levels_stars.Count)
 		{

@@ -526,7 +526,7 @@ public class GlobalMap : ButtonListener {
 	void ShowDialogStartLevel() {
 		Variables vars = Saver.Instance.vars;
 		
-		DialogStartLevel dialog = DialogManager.Instance.ShowDialog<DialogStartLevel>("DialogStartLevelOnGlobalMap");
+		DialogStartLevelOnGlobalMap dialog = DialogManager.Instance.ShowDialog<DialogStartLevelOnGlobalMap>("DialogStartLevelOnGlobalMap");
 		
 		int level_num = current_uncompleted_level_num;
 		// The dialog is filled only when the current level lies inside the saved star list.

@@ -120,9 +120,33 @@ public static class Player
 
 	static bool Target(string name, out GameObject go)
 	{
-		go = name == null ? null : GameObject.Find(name);
+		int hash = name == null ? -1 : name.LastIndexOf('#');
+		go = name == null ? null : hash > 0 && int.TryParse(name.Substring(hash + 1), out int n) ? Nth(name.Substring(0, hash), ref n) : GameObject.Find(name);
 		if (go == null) Console.WriteLine("no active object named " + name);
 		return go != null;
+	}
+
+	/// <summary>The n-th (from 0) active object of the name, in the order `show` prints them.</summary>
+	static GameObject Nth(string name, ref int n)
+	{
+		foreach (GameObject root in Host.Roots())
+		{
+			GameObject found = Nth(root, name, ref n);
+			if (found != null) return found;
+		}
+		return null;
+	}
+
+	static GameObject Nth(GameObject go, string name, ref int n)
+	{
+		if (!go.activeInHierarchy) return null;
+		if (go.name == name && n-- == 0) return go;
+		foreach (Transform child in go.transform)
+		{
+			GameObject found = Nth(child.gameObject, name, ref n);
+			if (found != null) return found;
+		}
+		return null;
 	}
 
 	static Vector3 ScreenPoint(GameObject go)
@@ -189,6 +213,8 @@ public static class Player
 			line.Append(" sprite=").Append(renderer.sprite.name);
 			color = renderer.color;
 		}
+		Scrollbar bar = go.GetComponent<Scrollbar>();
+		if (bar != null) line.AppendFormat(CultureInfo.InvariantCulture, " value={0:0.00}", bar.value);
 		string text = go.GetComponent<Text>()?.text ?? go.GetComponent<TextMesh>()?.text ?? go.GetComponent<tk2dTextMesh>()?.text;
 		if (text != null)
 		{
