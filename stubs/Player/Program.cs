@@ -22,6 +22,7 @@ public static class Player
 				case "--scene": scene = args[i + 1]; break;
 				case "--data": data = args[i + 1]; break;
 				case "--save": save = args[i + 1]; break;
+				case "--set": SetFlag(args[i + 1]); break;
 				default: Console.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
@@ -33,6 +34,15 @@ public static class Player
 		}
 		Host.ApplicationQuit();
 		return 0;
+	}
+
+	/// <summary>NAME=VALUE: a build setting of GlobalGame (a static field), as another build would have it.</summary>
+	static void SetFlag(string setting)
+	{
+		string[] kv = setting.Split('=', 2);
+		System.Reflection.FieldInfo f = typeof(GlobalGame).GetField(kv[0]);
+		if (f == null || kv.Length < 2) Console.WriteLine("unknown setting " + setting);
+		else f.SetValue(null, Convert.ChangeType(kv[1], f.FieldType, CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>The repo's src/ folder, found upward from the program's folder.</summary>

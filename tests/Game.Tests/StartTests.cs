@@ -39,7 +39,7 @@ public class StartTests
 
 		s.Start().Run("wait 7");
 		Assert.True(Saver.Instance.vars.showed_comics);
-		Assert.Contains("'GlobalMap'", s.Log);
+		Assert.Equal("GlobalMap", Host.active_scene);
 		Assert.Equal(0, Host.exceptions);
 	}
 
