@@ -1,5 +1,6 @@
 // Stand-in for Unity's media and rendering components. Nothing is drawn or heard: textures keep
-// their size, sprites and texts keep their state, sounds print a "[sound] name" line, and
+// their size, sprites and texts keep their state, sounds print a "[sound] name" line (an audio
+// source's play position advances while it plays; a new clip stops it and starts over), and
 // Animation fires its clip's events by SendMessage when their time has passed since the object
 // was last activated. Camera maps screen pixels to world units around its position.
 using System;
@@ -149,13 +150,25 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
+		AudioClip m_clip;
 		public float volume = 1f;
 		public float time;
 		public bool loop;
 		internal bool playing;
 
 		public bool isPlaying { get { return playing; } }
+
+		/// <summary>A new clip stops the source and starts from its beginning.</summary>
+		public AudioClip clip
+		{
+			get { return m_clip; }
+			set
+			{
+				m_clip = value;
+				playing = false;
+				time = 0f;
+			}
+		}
 
 		public void Play()
 		{
@@ -172,6 +185,12 @@ namespace UnityEngine
 		{
 			playing = false;
 			time = 0f;
+		}
+
+		/// <summary>The play position advances while it plays.</summary>
+		void Update()
+		{
+			if (playing) time += Time.deltaTime;
 		}
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)

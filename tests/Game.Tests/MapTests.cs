@@ -93,6 +93,16 @@ public class MapTests
 		Assert.Equal(4, GlobalGame.play_level_num);
 	}
 
+	[Fact]
+	public void TheMapMusicResumesWhereItWasWhenTheMapComesBack()
+	{
+		using Session s = Map(v => v.showed_first_level_without_global_map = true);
+		s.Run("wait 2.5", "click DialogLogo(Clone)", "wait 7.5", "click btn_outro", "wait 8");
+		Assert.Equal("GlobalMap", Host.active_scene);
+		Assert.True(MusicManager.Instance.audio_source.time > 10f); // it would be under 8 s from the start
+		Assert.Equal("music_map", MusicManager.Instance.audio_source.clip.name);
+	}
+
 	[Theory]
 	// 22 one-star levels: exp level 3, pack 2 closed, so the current level is the last playable, 21.
 	[InlineData(1, 21, true)]
