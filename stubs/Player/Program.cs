@@ -22,6 +22,7 @@ public static class Player
 				case "--scene": scene = args[i + 1]; break;
 				case "--data": data = args[i + 1]; break;
 				case "--save": save = args[i + 1]; break;
+				case "--set": SetFlag(args[i + 1]); break;
 				default: Console.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
@@ -33,6 +34,15 @@ public static class Player
 		}
 		Host.ApplicationQuit();
 		return 0;
+	}
+
+	/// <summary>NAME=VALUE: a build setting of GlobalGame (a static field), as another build would have it.</summary>
+	static void SetFlag(string setting)
+	{
+		string[] kv = setting.Split('=', 2);
+		System.Reflection.FieldInfo f = typeof(GlobalGame).GetField(kv[0]);
+		if (f == null || kv.Length < 2) Console.WriteLine("unknown setting " + setting);
+		else f.SetValue(null, Convert.ChangeType(kv[1], f.FieldType, CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>The repo's src/ folder, found upward from the program's folder.</summary>
@@ -133,32 +143,30 @@ public static class Player
 
 	static bool Target(string name, out GameObject go)
 	{
-		go = name == null ? null : name.Contains('@') ? At(name) : GameObject.Find(name);
+		int hash = name == null ? -1 : name.LastIndexOf('#');
+		go = name == null ? null : hash > 0 && int.TryParse(name.Substring(hash + 1), out int n) ? Nth(name.Substring(0, hash), ref n) : GameObject.Find(name);
 		if (go == null) Console.WriteLine("no active object named " + name);
 		return go != null;
 	}
 
-	/// <summary>NAME@X,Y: the active object named NAME at the position (X, Y) that show prints.</summary>
-	static GameObject At(string name)
+	/// <summary>The n-th (from 0) active object of the name, in the order `show` prints them.</summary>
+	static GameObject Nth(string name, ref int n)
 	{
-		string[] p = name.Split('@', ',');
-		if (p.Length != 3 || !float.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) || !float.TryParse(p[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) return null;
 		foreach (GameObject root in Host.Roots())
 		{
-			GameObject found = At(root, p[0], x, y);
+			GameObject found = Nth(root, name, ref n);
 			if (found != null) return found;
 		}
 		return null;
 	}
 
-	static GameObject At(GameObject go, string name, float x, float y)
+	static GameObject Nth(GameObject go, string name, ref int n)
 	{
 		if (!go.activeInHierarchy) return null;
-		Vector3 v = go.transform.position;
-		if (go.name == name && Mathf.Abs(v.x - x) < 0.5f && Mathf.Abs(v.y - y) < 0.5f) return go;
-		foreach (Transform t in go.transform)
+		if (go.name == name && n-- == 0) return go;
+		foreach (Transform child in go.transform)
 		{
-			GameObject found = At(t.gameObject, name, x, y);
+			GameObject found = Nth(child.gameObject, name, ref n);
 			if (found != null) return found;
 		}
 		return null;
@@ -228,6 +236,8 @@ public static class Player
 			line.Append(" sprite=").Append(renderer.sprite.name);
 			color = renderer.color;
 		}
+		Scrollbar bar = go.GetComponent<Scrollbar>();
+		if (bar != null) line.AppendFormat(CultureInfo.InvariantCulture, " value={0:0.00}", bar.value);
 		string text = go.GetComponent<Text>()?.text ?? go.GetComponent<TextMesh>()?.text ?? go.GetComponent<tk2dTextMesh>()?.text;
 		if (text != null)
 		{

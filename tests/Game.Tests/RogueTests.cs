@@ -10,7 +10,7 @@ public class RogueTests
 		using Session s = new Session();
 		s.Start("Rogue").Run("wait 0.1");
 		// Hero (4,3) to (0,3), the wall at (2,3) between them.
-		string shown = s.Run("click RogueFloor(Clone)@-350,-50", "wait 4", "show objects_panel");
+		string shown = s.Run("click RogueFloor(Clone)#3", "wait 4", "show objects_panel");
 		Assert.Contains("Hero (-350, -50)", shown);
 		Assert.Contains("Skeleton (-250, -50)", shown);
 		Assert.Contains("Skeleton (-250, -250)", shown);
@@ -18,7 +18,7 @@ public class RogueTests
 		shown = s.Run("key Space", "wait 1", "show objects_panel");
 		Assert.Contains("Skeleton (-350, -250)", shown);
 		Assert.Contains("Skeleton (-250, -50)", shown);
-		shown = s.Run("click RogueFloor(Clone)@-250,-50", "wait 1", "show objects_panel");
+		shown = s.Run("click RogueFloor(Clone)#9", "wait 1", "show objects_panel");
 		Assert.Single(shown.Split('\n'), l => l.Contains("Skeleton"));
 		Assert.Contains("Hero (-250, -50)", shown);
 		Assert.Equal(0, UnityEngine.StandIn.Host.exceptions);
