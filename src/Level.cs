@@ -1223,6 +1223,9 @@ public class Level : ButtonListener {
             case "btn_editor":
                 SceneTools.Instance.LoadScene("EdManager");
                 break;
+            case "btn_quit_treasury":
+                QuitFromTreasury();
+                break;
         }
     }
 
