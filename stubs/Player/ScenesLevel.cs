@@ -39,7 +39,7 @@ public static partial class Scenes
 			}
 		}
 		((Component)Build.Get(level, "circle_fade_on_level")).gameObject.SetActive(false);
-		((Component)Build.Get(level, "message_on_level")).gameObject.SetActive(false);
+		((Component)Build.Get(level, "message_on_level")).transform.localScale = Vector3.zero;
 
 		// The treasury panel is a template in the scene; its quit button talks to the level.
 		GameObject treasury = Host.Prefab("TreasuryPanel");
@@ -74,6 +74,7 @@ public static partial class Scenes
 		Dialog<DialogQuestCompleted>(dm, "btn_close");
 		Dialog<DialogWiki>(dm, "btn_prev", "btn_next", "btn_close");
 		Dialog<DialogGameOver>(dm, "btn_levels");
+		Dialog<DialogSelectTarget>(dm, "btn_close");
 		Build.Add<ButtonBase>((GameObject)Build.Get(Dialog<DialogChestReward>(dm), "btn_open"));
 		DialogLevelCompleted done = Dialog<DialogLevelCompleted>(dm, "btn_restart", "btn_next_level", "btn_levels");
 		foreach (string star in new[] { "star1", "star2", "star3" })

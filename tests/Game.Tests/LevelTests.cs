@@ -1,0 +1,127 @@
+// J5 play a level, J7 win, J8 lose, J11 generated and treasury levels: through the level scene.
+using System.Linq;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class LevelTests
+{
+	/// <summary>Opens a stored level as the map does, unturned, and passes its start dialogs.</summary>
+	static Session Play(int num, System.Action<Variables> setup = null)
+	{
+		Session s = new Session().Start("LevelPC");
+		GlobalGame.play_level_num = num;
+		GlobalGame.is_turning_level = false;
+		setup?.Invoke(Saver.Instance.vars);
+		s.Run("wait 0.5");
+		if (num >= GlobalGame.fast_first_levels_count) s.Run("click btn_play", "wait 0.5");
+		if (StorageLevels.Instance.levels[num].level_help != "") s.Run("click btn_close");
+		s.Run("wait 2.5");
+		return s;
+	}
+
+	/// <summary>Level 0's floor with only the hero at (0,0) and the given objects ("Name x y;...").</summary>
+	static Session Layout(string objects)
+	{
+		Session s = Play(0);
+		Host.Call(Level.Instance, "DeleteAllObjects");
+		s.Run("wait 0.1");
+		Level.Instance.CreateLevelObject("Hero", 0, 0);
+		foreach (string o in objects.Split(';', System.StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] p = o.Trim().Split(' ');
+			Level.Instance.CreateLevelObject(p[0], int.Parse(p[1]), int.Parse(p[2]));
+		}
+		return s;
+	}
+
+	static string State()
+	{
+		var rest = Level.Instance.GetLevelObjects().Where(o => o && o.name != "Hero").Select(o => o.name + " " + o.X + "," + o.Y).OrderBy(n => n);
+		return Hero.Instance.X + "," + Hero.Instance.Y + " life " + Hud.Life + (Hud.is_poisoned ? " poisoned" : "") + " gold " + Hud.Gold
+			+ " items " + string.Join(",", Hud.Items.Select(i => i.name)) + " | " + string.Join(" ", rest);
+	}
+
+	[Fact]
+	public void ArrowKeysWalkSpacePicksUpAndAFloorClickWalksThroughTheOpenedDoorToTheLadder()
+	{
+		using Session s = Play(1);
+		s.Run("key DownArrow", "wait 0.3", "key DownArrow", "wait 0.3", "key DownArrow", "wait 0.3");
+		Assert.StartsWith("0,3 life 3 gold 0 items  | Door 5,2 Key 0,3 Ladder 5,0", State());
+		Assert.Contains("Key (", s.Run("key Space", "wait 0.3", "show inventory"));
+		Assert.Contains("text=\"20\"", s.Run("show txt_steps"));
+		s.Run("click floor_5_0", "wait 3");
+		Assert.Null(Level.Instance.GetLevelObject("Door"));
+		Assert.Contains("DialogLevelCompleted", s.Run("show DialogManager"));
+		Assert.Equal(0, Host.exceptions);
+	}
+
+	[Fact]
+	public void AWinShowsItsStarsSavesThemAndNextLevelPlaysLevelOne()
+	{
+		using Session s = Play(0);
+		string shown = s.Run("click floor_5_2", "wait 2.5", "show DialogLevelCompleted");
+		Assert.Contains("star3", shown);
+		Assert.Contains("text=\"+30\"", shown);
+		s.Run("wait 2", "click btn_open", "wait 2", "click btn_next_level", "wait 1");
+		Assert.Equal(("LevelPC", 1), (Host.active_scene, GlobalGame.play_level_num));
+		s.Start("LevelPC");
+		var v = Saver.Instance.vars;
+		// Score: 10 for the first win, 10 for its first three stars, 10 for the chest's jewel.
+		Assert.Equal((3, 30, 30, 30), (v.levels_stars[0], v.levels_exps[0], v.exp, v.score));
+	}
+
+	[Fact]
+	public void OutOfStepsTheGameOverDialogSellsStepsOnlyForEnoughDiamondsAndRestarts()
+	{
+		using Session s = Play(0);
+		for (int i = 0; i < 9; i++) s.Run("key DownArrow", "wait 0.3", "key UpArrow", "wait 0.3");
+		string shown = s.Run("key DownArrow", "wait 0.3", "show txt_steps");
+		Assert.Contains("text=\"0\"", shown);
+		shown = s.Run("wait 2.5", "show DialogGameOver");
+		Assert.Contains("image_reason (0, 0) sprite=Door", shown);
+		Assert.Contains("btn_steps", shown);
+		Assert.Equal("Door", ((tk2dSprite)Build.Get(Level.Instance.GetLevelObject("Ladder"), "sprite")).sprite_name);
+		s.Run("click btn_steps", "wait 1");
+		Assert.Equal((0, 1), (Hud.Instance.steps_left, Saver.Instance.vars.diamonds));
+		Saver.Instance.vars.diamonds = 5;
+		s.Run("click btn_steps", "wait 4");
+		Assert.Equal((10, 3), (Hud.Instance.steps_left, Saver.Instance.vars.diamonds));
+		Assert.Equal("Ladder", ((tk2dSprite)Build.Get(Level.Instance.GetLevelObject("Ladder"), "sprite")).sprite_name);
+		s.Run("click floor_0_3", "wait 1");
+		Assert.Equal(8, Hud.Instance.steps_left);
+		for (int i = 0; i < 4; i++) s.Run("key UpArrow", "wait 0.3", "key DownArrow", "wait 0.3");
+		s.Run("wait 2.5", "click btn_restart_without_price", "wait 1");
+		Assert.Equal(19, Hud.Instance.steps_left);
+		Assert.Equal(0, Host.exceptions);
+	}
+
+	[Fact]
+	public void OutOfLivesTheCrossFallsAndARespawnForDiamondsPlaysOn()
+	{
+		using Session s = Play(22, v => v.diamonds = 5);
+		s.Run("click floor_5_5", "wait 3");
+		Assert.Contains("Cross", s.Run("show dungeon_objects"));
+		Assert.Contains("sprite=Cross", s.Run("show image_reason"));
+		s.Run("click btn_respawn", "wait 4");
+		Assert.Equal((3, 0), (Hud.Life, Saver.Instance.vars.diamonds));
+		Assert.True(Hero.Instance.gameObject.activeSelf);
+		Assert.Empty(Level.Instance.GetLevelObjects("Cross"));
+	}
+
+	[Fact]
+	public void WithoutALevelNumberAGeneratedLevelPlaysAndTheTreasuryPathLeadsToTheTreasuryAndOut()
+	{
+		using Session s = new Session().Start("LevelPC");
+		s.Run("wait 0.5");
+		Assert.Equal((-1, 99), (Level.Instance.current_level_num, Hud.Instance.steps_left));
+		Assert.Equal(30, Level.Instance.GetLevelObjects().Count);
+		s.Quit();
+
+		using Session t = Play(12, v => v.treasury_level_num = 12);
+		Assert.NotNull(UnityEngine.GameObject.Find("sharp_star_2"));
+		t.Run("click floor_0_2", "wait 1", "click floor_0_5", "wait 4");
+		Assert.True(Level.Instance.GetLevelObjects("DecorTorch").Count == 4 && !Hud.Instance.gameObject.activeSelf);
+		Assert.Empty(Level.Instance.GetLevelObjects("Ladder"));
+		Assert.Contains("'GlobalMap' couldn't be loaded", t.Run("click btn_quit_treasury", "wait 1"));
+	}
+}
