@@ -752,6 +752,8 @@ public class Level : ButtonListener {
             vars.levels_exps[current_level_num] = exp;
 
             exp -= prev_exp;
+        } else {
+            exp = 0;
         }
 
         // The old exp and level are captured before the update so the completion dialog can

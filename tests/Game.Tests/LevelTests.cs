@@ -124,4 +124,95 @@ public class LevelTests
 		Assert.Empty(Level.Instance.GetLevelObjects("Ladder"));
 		Assert.Contains("'GlobalMap' couldn't be loaded", t.Run("click btn_quit_treasury", "wait 1"));
 	}
+
+	[Theory]
+	[InlineData("", "", "1,0")]
+	[InlineData("Wall 1 0", "", "0,1")]
+	[InlineData("Wall 1 0;Wall 0 1", "", "none")]
+	[InlineData("Skeleton 1 0", "", "0,1")]
+	[InlineData("Door 1 0;Wall 0 1", "", "none")]
+	[InlineData("Door 1 0;Wall 0 1", "Key", "1,0")]
+	[InlineData("Stings 1 0", "", "0,1")]
+	[InlineData("Stings 1 0", "Boots", "1,0")]
+	[InlineData("Web 1 0", "Key", "0,1")]
+	[InlineData("Web 1 0", "", "1,0")]
+	public void PathsGoAroundBlocksAndCostlyCells(string objects, string held, string first)
+	{
+		using Session s = Layout(objects);
+		if (held != "") Hud.Instance.AddItem(held);
+		Vertex v = Level.Instance.GetPath(0, 0, 2, 0);
+		Assert.Equal(first, v == null ? "none" : v.x + "," + v.y);
+	}
+
+	[Theory]
+	[InlineData("Key 0 1;Door 1 0", "0,1 1,0", "1,0 life 3 gold 0 items  | ")]
+	[InlineData("Hammer 0 1;BrokenWall 1 0", "0,1 1,0", "1,0 life 3 gold 0 items  | ")]
+	[InlineData("Torchlight 0 1;Web 1 0", "0,1 1,0", "1,0 life 3 gold 0 items Torchlight | ")]
+	[InlineData("Key 0 1;Web 1 0", "0,1 1,0", "1,0 life 3 gold 0 items  | Key 1,0 Web 1,0")]
+	[InlineData("Gold 0 1;Gold 1 1;Sentry 1 0", "0,1 1,1 1,0", "1,0 life 3 gold 0 items  | ")]
+	[InlineData("Key 0 1;Chest 1 0", "0,1 1,0", "1,0 life 3 gold 3 items  | Chest 1,0")]
+	[InlineData("Stings 1 0", "1,0", "1,0 life 2 gold 0 items  | Stings 1,0")]
+	[InlineData("Boots 0 1;Stings 1 1", "0,1 1,1", "1,1 life 3 gold 0 items Boots | Stings 1,1")]
+	[InlineData("Bat 1 0", "1,0", "1,0 life 2 gold 0 items  | Blood 1,0")]
+	[InlineData("Snake 1 0", "1,0", "1,0 life 2 poisoned gold 0 items  | Blood 1,0")]
+	[InlineData("Shield 0 1;Spider 1 1", "0,1 1,1", "1,1 life 2 gold 0 items  | Blood 1,1")]
+	[InlineData("Torchlight 0 1;AngryTree 1 1", "0,1 1,1", "1,1 life 3 gold 0 items  | Cinder 1,1")]
+	[InlineData("BigSlime 1 0", "1,0", "1,0 life 2 gold 0 items  | SlimeBlood 1,0 SmallSlime 0,0 SmallSlime 1,1 SmallSlime 2,0")]
+	[InlineData("PotionLife 0 1;Spider 1 1;Skeleton 2 1", "0,1 1,1 2,1", "2,1 life 1 gold 0 items  | Blood 1,1 Bones 2,1")]
+	[InlineData("SecretWall 1 0", "1,0", "1,0 life 3 gold 0 items  | SecretWall 1,0")]
+	[InlineData("Key 0 1;Trader 1 1", "0,1 1,1 inventory/Key", "1,1 life 3 gold 1 items  | Trader 1,1")]
+	[InlineData("Gold 0 1;Price 1 1;Key 1 1", "0,1 1,1", "1,1 life 3 gold 0 items Key | ")]
+	[InlineData("Jewel 1 0", "1,0", "1,0 life 3 gold 0 items  | ")]
+	public void EachObjectDoesItsPart(string objects, string clicks, string state)
+	{
+		using Session s = Layout(objects);
+		foreach (string c in clicks.Split(' ')) s.Run("click " + (c.Contains('/') ? c : "floor_" + c.Replace(',', '_')), "wait 1");
+		Assert.Equal(state, State());
+	}
+
+	[Fact]
+	public void EachStepCostsOneAndStarsDropAfterMinStepsPlusOneAndPlusSixThenTheLadderShuts()
+	{
+		using Session s = Play(0);
+		string stars = "";
+		for (int k = 0; k < 19; k++)
+		{
+			Level.Instance.Step();
+			stars += Hud.Instance.stars_left;
+		}
+		Assert.Equal("3333333322222111111", stars);
+		Assert.Contains("text=\"You are out of steps!\"", s.Run("wait 2.5", "show DialogGameOver"));
+	}
+
+	[Fact]
+	public void AWinAddsOnlyTheGainOverTheBestAndALevelUpOrQuestShowsItsDialog()
+	{
+		using Session s = Play(2, v => { v.exp = 95; v.have_quests = true; v.quests_count[0] = 9; });
+		Variables v = Saver.Instance.vars;
+		s.Run("click floor_3_2", "wait 1");
+		Assert.Contains("DialogQuestCompleted", s.Run("show DialogManager"));
+		Hud.Instance.stars_left = 2;
+		Level.Instance.GameWin();
+		Assert.Equal((2, 20, 2, 15, 20), (v.levels_stars[2], v.levels_exps[2], v.exp_level, v.exp, v.score));
+		s.Run("wait 4");
+		Assert.True(DialogManager.Instance.FindShowingDialog("DialogLevelUp") && v.have_inventory);
+		Hud.Instance.stars_left = 3;
+		Level.Instance.GameWin();
+		Hud.Instance.stars_left = 1;
+		Level.Instance.GameWin();
+		Assert.Equal((3, 30, 25, 30), (v.levels_stars[2], v.levels_exps[2], v.exp, v.score));
+	}
+
+	[Theory]
+	[InlineData(true, 12, 3f, true, 1f)]
+	[InlineData(true, 13, 3f, false, 4f)]
+	[InlineData(false, -1, 10f, true, 1f)]
+	[InlineData(false, -1, 9f, false, 10f)]
+	public void TheTreasuryPathOpensOnTheChosenLevelOrAfterEnoughLevels(bool on_map, int chosen, float done, bool path, float done_after)
+	{
+		using Session s = Play(12, v => { GlobalGame.open_treasury_on_global_map = on_map; v.have_treasury = true; v.treasury_level_num = chosen; v.treasury_levels_completed = done; });
+		Variables v = Saver.Instance.vars;
+		Assert.Equal((path, done_after), (Level.Instance.is_path_to_treasury_level, v.treasury_levels_completed));
+		Assert.Equal(path && on_map ? -1 : chosen, v.treasury_level_num);
+	}
 }

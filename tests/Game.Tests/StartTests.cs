@@ -33,7 +33,7 @@ public class StartTests
 		string later = s.Run("wait 5", "show ComicsManager");
 		Assert.Contains("comics_2", later);
 		Assert.DoesNotContain("comics_1", later);
-		Assert.Contains("'LevelPC'", s.Run("click ComicsManager", "wait 1.5"));
+		Assert.EndsWith("LevelPC\n", s.Run("click ComicsManager", "wait 1.5", "scene"));
 		Assert.Equal(0, GlobalGame.play_level_num);
 		s.Quit();
 
@@ -52,7 +52,7 @@ public class StartTests
 		string shown = s.Run("wait 1", "click ComicsManager", "wait 2", "show ComicsManager");
 		Assert.Contains("comics_4", shown);
 		Assert.DoesNotContain("comics_1", shown);
-		Assert.Contains("'LevelPC'", s.Run("wait 3"));
+		Assert.EndsWith("LevelPC\n", s.Run("wait 3", "scene"));
 	}
 
 	[Fact]
