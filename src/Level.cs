@@ -752,6 +752,8 @@ public class Level : ButtonListener {
             vars.levels_exps[current_level_num] = exp;
 
             exp -= prev_exp;
+        } else {
+            exp = 0;
         }
 
         // The old exp and level are captured before the update so the completion dialog can
@@ -1222,6 +1224,9 @@ public class Level : ButtonListener {
                 break;
             case "btn_editor":
                 SceneTools.Instance.LoadScene("EdManager");
+                break;
+            case "btn_quit_treasury":
+                QuitFromTreasury();
                 break;
         }
     }
