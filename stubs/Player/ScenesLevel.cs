@@ -72,7 +72,8 @@ public static partial class Scenes
 		Dialog<DialogUseBonus>(dm);
 		Dialog<DialogLevelUp>(dm);
 		Dialog<DialogQuestCompleted>(dm, "btn_close");
-		Dialog<DialogWiki>(dm, "btn_prev", "btn_next", "btn_close");
+		// The wiki's play button (shown at a level's start) closes it, which goes on to play.
+		Build.Make<ButtonBase>("btn_close", ((GameObject)Build.Get(Dialog<DialogWiki>(dm, "btn_prev", "btn_next", "btn_close"), "btn_play")).transform);
 		Dialog<DialogGameOver>(dm, "btn_levels");
 		Dialog<DialogSelectTarget>(dm, "btn_close");
 		Build.Add<ButtonBase>((GameObject)Build.Get(Dialog<DialogChestReward>(dm), "btn_open"));
@@ -84,8 +85,9 @@ public static partial class Scenes
 		DialogStartLevel start = Dialog<DialogStartLevel>(dm, "btn_play", "btn_quit");
 		for (int i = 0; i < 3; i++) Build.List(start, "stars").Add(Build.Obj("star_" + (i + 1), start.transform));
 		BonusStartLevel bonus = Build.Prefab<BonusStartLevel>("BonusStartLevel");
-		Build.Buttons(bonus, "btn_use");
+		Build.Buttons(bonus, "btn_use", "btn_add");
 		Build.Set(start, "pref_bonus_start_level", bonus.gameObject);
+		LevelMenus(level, hud, dm);
 	}
 
 	static T Dialog<T>(DialogManager dm, params string[] buttons) where T : DialogBase
