@@ -22,7 +22,9 @@ public static partial class Scenes
 		DialogShop market = Dialog<DialogShop>(dm, "btn_close");
 		market.name = "DialogBonusMarket";
 		Build.Set(market, "slot_h", 70f);
-		Build.Set(Build.Get(market, "scroll_manager"), "content", Build.Get(market, "content"));
+		object scroll = Build.Get(market, "scroll_manager");
+		Object.DestroyImmediate((GameObject)Build.Get(scroll, "content"));
+		Build.Set(scroll, "content", Build.Get(market, "content"));
 		MarketSlot slot = Build.Prefab<MarketSlot>("MarketSlot");
 		Build.Buttons(slot, "btn_buy");
 		Build.Set(market, "pref_market_slot", slot.gameObject);

@@ -6,7 +6,7 @@ using Xunit;
 public class LevelTests
 {
 	/// <summary>Opens a stored level as the map does, unturned, and passes its start dialogs.</summary>
-	static Session Play(int num, System.Action<Variables> setup = null)
+	internal static Session Play(int num, System.Action<Variables> setup = null)
 	{
 		Session s = new Session().Start("LevelPC");
 		GlobalGame.play_level_num = num;
@@ -20,7 +20,7 @@ public class LevelTests
 	}
 
 	/// <summary>Level 0's floor with only the hero at (0,0) and the given objects ("Name x y;...").</summary>
-	static Session Layout(string objects)
+	internal static Session Layout(string objects)
 	{
 		Session s = Play(0);
 		Host.Call(Level.Instance, "DeleteAllObjects");
@@ -34,7 +34,7 @@ public class LevelTests
 		return s;
 	}
 
-	static string State()
+	internal static string State()
 	{
 		var rest = Level.Instance.GetLevelObjects().Where(o => o && o.name != "Hero").Select(o => o.name + " " + o.X + "," + o.Y).OrderBy(n => n);
 		return Hero.Instance.X + "," + Hero.Instance.Y + " life " + Hud.Life + (Hud.is_poisoned ? " poisoned" : "") + " gold " + Hud.Gold
