@@ -122,7 +122,7 @@ public class LevelTests
 		t.Run("click floor_0_2", "wait 1", "click floor_0_5", "wait 4");
 		Assert.True(Level.Instance.GetLevelObjects("DecorTorch").Count == 4 && !Hud.Instance.gameObject.activeSelf);
 		Assert.Empty(Level.Instance.GetLevelObjects("Ladder"));
-		Assert.Contains("'GlobalMap' couldn't be loaded", t.Run("click btn_quit_treasury", "wait 1"));
+		Assert.EndsWith("GlobalMap\n", t.Run("click btn_quit_treasury", "wait 3", "scene"));
 	}
 
 	[Theory]

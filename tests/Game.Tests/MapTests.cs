@@ -61,7 +61,7 @@ public class MapTests
 		Assert.Contains("text=\"Level 6\"", dialog);
 		Assert.Contains("Hero (", dialog);
 		Assert.Contains("ResPanel(Clone)", dialog);
-		Assert.Contains("'LevelPC'", s.Run("click DialogStartLevelOnGlobalMap/btn_play", "wait 1"));
+		Assert.EndsWith("LevelPC\n", s.Run("click DialogStartLevelOnGlobalMap/btn_play", "wait 3", "scene"));
 		Assert.Equal(4, Saver.Instance.vars.energy);
 		Assert.Equal(5, GlobalGame.play_level_num);
 	}
@@ -74,7 +74,7 @@ public class MapTests
 		Assert.Contains("text=\"+ 14:5", s.Run("show EnergyPanel"));
 		s.Run("wait 900");
 		Assert.Equal(1, Saver.Instance.vars.energy);
-		Assert.Contains("'LevelPC'", s.Run("click DialogEnergyShop/btn_close", "wait 1", "click LevelRoom(Clone)#0", "wait 1"));
+		Assert.EndsWith("LevelPC\n", s.Run("click DialogEnergyShop/btn_close", "wait 1", "click LevelRoom(Clone)#0", "wait 3", "scene"));
 	}
 
 	[Fact]
@@ -89,7 +89,7 @@ public class MapTests
 		Assert.Contains("fon (", s.Run("show LevelRoom(Clone)#5"));
 		s.Run("wait 1");
 		Assert.Equal(-1, GlobalMap.level_completed_num);
-		Assert.Contains("'LevelPC'", s.Run("click LevelRoom(Clone)#4", "wait 1"));
+		Assert.EndsWith("LevelPC\n", s.Run("click LevelRoom(Clone)#4", "wait 3", "scene"));
 		Assert.Equal(4, GlobalGame.play_level_num);
 	}
 
