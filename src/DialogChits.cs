@@ -78,15 +78,15 @@ public class DialogChits : DialogBase
                 switch (v.exp_level)
                 {
                     case 2:
-                        type = "inventory";
+                        type = "tutor_inventory";
                         v.have_inventory = true;
                         break;
                     case 3:
-                        type = "shop";
+                        type = "tutor_collections";
                         v.have_shop = true;
                         break;
                     case 4:
-                        type = "quests";
+                        type = "tutor_quests";
                         v.have_quests = true;
                         break;
                     case 5:
