@@ -39,10 +39,14 @@ public class OptionsTests
 		Assert.Equal((true, 960), (Screen.fullScreen, Screen.currentResolution.width));
 		Assert.Contains("DialogCredits", s.Run("click btn_credits", "wait 1", "show DialogManager"));
 		Assert.DoesNotContain("DialogCredits", s.Run("click DialogCredits/btn_close", "wait 1", "show DialogManager"));
+		s.Run("click DialogOptions/btn_quit");
+		Assert.True(Host.quit_requested);
 		s.Quit();
 		s.Start("GlobalMap");
 		Assert.Contains("sound_off", s.Run(logo[0], logo[1], logo[2], "click btn_options", "wait 1", "show DialogOptions"));
 		Assert.False(Saver.Instance.vars.sound_on);
+		s.Run("click btn_comics", "wait 3");
+		Assert.Equal("Comics", Host.active_scene);
 		Assert.Equal(0, Host.exceptions);
 	}
 
