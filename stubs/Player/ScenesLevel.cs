@@ -92,10 +92,7 @@ public static partial class Scenes
 
 	static T Dialog<T>(DialogManager dm, params string[] buttons) where T : DialogBase
 	{
-		T dialog = Build.Prefab<T>(typeof(T).Name);
-		Build.Buttons(dialog, buttons);
-		Build.List(dm, "dialogs_prefabs").Add(dialog.gameObject);
-		return dialog;
+		return Dialog<T>((IList<GameObject>)Build.List(dm, "dialogs_prefabs"), typeof(T).Name, buttons);
 	}
 
 	static T LevelPrefab<T>(List<GameObject> prefabs, string name) where T : Component
