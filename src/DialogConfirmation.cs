@@ -67,6 +67,7 @@ public class DialogConfirmation : DialogBase
             
             case "conf_sell_item":
                 Saver.Instance.vars.ChangeBagItem(value, -1);
+                Saver.Instance.vars.ChangeRubies(Info.GetBagItemPrice(value));
                 if (DialogHero.Instance)
                 {
                     DialogHero.Instance.UpdateSlots();

@@ -33,6 +33,7 @@ public class MyApplovin : MonoBehaviour {
 
     void Start()
     {
+        Initialize();
     }
 
     void Update()

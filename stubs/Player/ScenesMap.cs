@@ -211,5 +211,6 @@ public static partial class Scenes
 		DialogQuestCompleted quest = Build.Prefab<DialogQuestCompleted>("DialogQuestCompleted");
 		Build.Buttons(quest, "btn_close");
 		dialogs.Add(quest.gameObject);
+		MapBagDialogs(dialogs);
 	}
 }

@@ -10,7 +10,7 @@ using Xunit;
 public class MapTests
 {
 	/// <summary>Opens the map on a save made from a new game's vars as edit leaves them.</summary>
-	static Session Map(Action<Variables> edit)
+	internal static Session Map(Action<Variables> edit)
 	{
 		Session s = new Session();
 		s.Start("GlobalMap");
