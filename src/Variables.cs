@@ -335,6 +335,7 @@ public class Variables
 				if (count >= need)
 				{
 					count = need;
+					AddScore(Info.add_scores_by_completed_quest);
 
 					if (Level.Instance)
 					{
