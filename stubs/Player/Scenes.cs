@@ -57,6 +57,29 @@ public static partial class Scenes
 		return tools;
 	}
 
+	/// <summary>A dialog prefab named after its class, with its buttons, added to the manager's dialogs.</summary>
+	static T Dialog<T>(IList<GameObject> dialogs, params string[] buttons) where T : DialogBase
+	{
+		return NamedDialog<T>(dialogs, typeof(T).Name, buttons);
+	}
+
+	/// <summary>
+	/// A dialog prefab with T wired and its buttons (a wired field object of that name becomes the
+	/// button), added to the manager's dialogs.
+	/// </summary>
+	static T NamedDialog<T>(IList<GameObject> dialogs, string name, params string[] buttons) where T : DialogBase
+	{
+		T dialog = Build.Prefab<T>(name);
+		foreach (string b in buttons)
+		{
+			Transform field = dialog.transform.Find(b);
+			if (field != null) Build.Add<ButtonBase>(field.gameObject);
+			else Build.Buttons(dialog, b);
+		}
+		dialogs.Add(dialog.gameObject);
+		return dialog;
+	}
+
 	static Sprite Picture(string name)
 	{
 		return new Sprite { name = name };

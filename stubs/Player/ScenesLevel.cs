@@ -92,7 +92,7 @@ public static partial class Scenes
 
 	static T Dialog<T>(DialogManager dm, params string[] buttons) where T : DialogBase
 	{
-		return Dialog<T>((IList<GameObject>)Build.List(dm, "dialogs_prefabs"), typeof(T).Name, buttons);
+		return Dialog<T>((IList<GameObject>)Build.List(dm, "dialogs_prefabs"), buttons);
 	}
 
 	static T LevelPrefab<T>(List<GameObject> prefabs, string name) where T : Component

@@ -212,5 +212,6 @@ public static partial class Scenes
 		Build.Buttons(quest, "btn_close");
 		dialogs.Add(quest.gameObject);
 		OptionsDialogs(dialogs);
+		MapBagDialogs(dialogs);
 	}
 }

@@ -193,14 +193,14 @@ public class LevelTests
 		Assert.Contains("DialogQuestCompleted", s.Run("show DialogManager"));
 		Hud.Instance.stars_left = 2;
 		Level.Instance.GameWin();
-		Assert.Equal((2, 20, 2, 15, 20), (v.levels_stars[2], v.levels_exps[2], v.exp_level, v.exp, v.score));
+		Assert.Equal((2, 20, 2, 15, 120), (v.levels_stars[2], v.levels_exps[2], v.exp_level, v.exp, v.score));
 		s.Run("wait 4");
 		Assert.True(DialogManager.Instance.FindShowingDialog("DialogLevelUp") && v.have_inventory);
 		Hud.Instance.stars_left = 3;
 		Level.Instance.GameWin();
 		Hud.Instance.stars_left = 1;
 		Level.Instance.GameWin();
-		Assert.Equal((3, 30, 25, 30), (v.levels_stars[2], v.levels_exps[2], v.exp, v.score));
+		Assert.Equal((3, 30, 25, 130), (v.levels_stars[2], v.levels_exps[2], v.exp, v.score));
 	}
 
 	[Theory]

@@ -10,12 +10,13 @@ using Xunit;
 public class MapTests
 {
 	/// <summary>Opens the map on a save made from a new game's vars as edit leaves them.</summary>
-	static Session Map(Action<Variables> edit)
+	internal static Session Map(Action<Variables> edit)
 	{
 		Session s = new Session();
 		s.Start("GlobalMap");
 		Variables v = Saver.Instance.vars;
 		v.remembed_seconds = Variables.GetCurrentTime();
+		v.second_delay_add_energy = 900f; // no point back for the second between save and load
 		edit(v);
 		StringWriter xml = new StringWriter();
 		new XmlSerializer(typeof(Variables)).Serialize(xml, v);
