@@ -195,16 +195,9 @@ public static partial class Scenes
 		}).ToArray());
 		dialogs.Add(start.gameObject);
 
-		DialogEnergyShop shop = Build.Prefab<DialogEnergyShop>("DialogEnergyShop");
-		Energy((EnergyPanel)Build.Get(shop, "energy_panel"));
-		Build.Buttons(shop, "btn_slot_1", "btn_slot_2", "btn_slot_3", "btn_diamond_shop", "btn_close");
-		for (int i = 1; i <= 3; i++) Build.List(shop, "fx_popups").Add(shop.transform.Find("btn_slot_" + i).gameObject.AddComponent<FxPopup>());
-		dialogs.Add(shop.gameObject);
+		EnergyShop(dialogs);
 
-		DialogConfirmation confirm = Build.Prefab<DialogConfirmation>("DialogConfirmation");
-		Build.Buttons(confirm, "btn_yes", "btn_no", "btn_close");
-		Build.Set(confirm, "fons", new tk2dBaseSprite[] { confirm.transform.Find("btn_yes").gameObject.AddComponent<tk2dSprite>(), confirm.transform.Find("btn_no").gameObject.AddComponent<tk2dSprite>() });
-		dialogs.Add(confirm.gameObject);
+		Confirmation(dialogs);
 
 		dialogs.Add(Build.Prefab<DialogLoading>("DialogLoading").gameObject);
 		// The map's Start reports quests reached meanwhile (ten levels completed...) with this one.

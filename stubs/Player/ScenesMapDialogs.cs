@@ -1,16 +1,14 @@
 // The host's builder of the global map's dialogs of the hero and bag, the shops, quests, collections
-// and the daily reward, and of the MyApplovin object the ad network sends its events to.
+// and the daily reward.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
 
 public static partial class Scenes
 {
-	/// <summary>Adds the hero, shop, quest, collection and daily reward dialogs, and MyApplovin.</summary>
+	/// <summary>Adds the hero, shop, quest, collection and daily reward dialogs.</summary>
 	static void MapBagDialogs(IList<GameObject> dialogs)
 	{
-		Build.Obj("MyApplovin").AddComponent<MyApplovin>();
-
 		// The hero: stats, exp, energy (hidden on PC) and 16 bag slots in a 4x4 grid.
 		DialogHero hero = Dialog<DialogHero>(dialogs, "btn_close");
 		SlotBagItem bag_slot = Build.Prefab<SlotBagItem>("SlotBagItem");
@@ -27,10 +25,8 @@ public static partial class Scenes
 		ButtonsIn(Build.Get(info, "core_sell_eat"), "btn_eat", "btn_sell");
 		Dialog<DialogInfo>(dialogs, "btn_close");
 
-		MarketSlot market = Build.Prefab<MarketSlot>("MarketSlot");
-		Build.Buttons(market, "btn_buy");
-		ListDialog<DialogShop>(dialogs, "pref_market_slot", market, 70f);
-		Dialog<DialogDiamondShop>(dialogs, "btn_show_ad", "btn_close");
+		Shop(dialogs);
+		DiamondShop(dialogs);
 
 		ListDialog<DialogQuests>(dialogs, "pref_slot_quest", Build.Prefab<SlotQuest>("SlotQuest"), 107f);
 

@@ -18,9 +18,7 @@ public static partial class Scenes
 
 		Dialog<DialogWiki>(dialogs, "btn_next", "btn_prev", "btn_close");
 
-		// A click on the tutorial dialog closes it; its circle spotlights the button it names.
-		DialogTutorialHelp tutor = Dialog<DialogTutorialHelp>(dialogs);
-		Build.Set(tutor, "pref_circle_fade", Build.Prefab<CircleFade>("CircleFade").gameObject);
+		TutorialHelp(dialogs);
 
 		Dialog<DialogChits>(dialogs, "btn_unlock_levels", "btn_delete_save", "btn_level", "btn_add_ruby",
 			"btn_add_energy", "btn_close", "btn_daily_reward", "btn_add_day", "btn_open_treasury", "btn_add_exp_level",

@@ -77,6 +77,9 @@ public class QuestTests
 		Assert.Equal(new[] { "jewel_1", "bonus_extra_key" }, vars.bag_items);
 		Assert.Equal(new[] { 1, 1 }, vars.bag_counts);
 		Assert.Equal(("jewel_7", 4, 5), (vars.collections[0].good_id, vars.collections.Count, vars.collection_num));
+		// The new collections are random: with no jewels left none can be bought.
+		vars.ChangeBagItem("jewel_1", -1);
+		s.Run("wait 0.1");
 		Assert.Equal(false, Build.Get(GlobalMap.Instance, "have_matched_collection"));
 	}
 
