@@ -439,6 +439,7 @@ public class EdManager : ButtonListener {
             }
         } else {
             SaveLevel();
+            Level.play_level_num_from_editor = edit_dung_level_num;
             SceneTools.Instance.LoadScene("Level");
         }
     }
@@ -574,8 +575,7 @@ public class EdManager : ButtonListener {
     #region Names Ids
 
     /// <summary>
-    /// Ids must be unique for loading: "bt" and "st" each appear twice, and ConvertIdToName always
-    /// returns the first match (Boots, Stings).
+    /// Ids must be unique for loading: ConvertIdToName always returns the first match.
     /// </summary>
     static void InitNamesAndIds() {
         names.Add("Boots");                 ids.Add("bt");
@@ -590,7 +590,7 @@ public class EdManager : ButtonListener {
         names.Add("PotionLife");            ids.Add("pl");
         names.Add("ElixirLife");            ids.Add("el");
         names.Add("AngryTree");             ids.Add("at");
-        names.Add("Bat");                   ids.Add("bt");
+        names.Add("Bat");                   ids.Add("ba");
         names.Add("Skeleton");              ids.Add("sk");
         names.Add("Snake");                 ids.Add("sn");
         names.Add("Spider");                ids.Add("sd");
@@ -600,7 +600,7 @@ public class EdManager : ButtonListener {
         names.Add("Wall");                  ids.Add("wl");
         names.Add("Stings");                ids.Add("st");
         names.Add("Web");                   ids.Add("wb");
-        names.Add("Sentry");                ids.Add("st");
+        names.Add("Sentry");                ids.Add("se");
         names.Add("Chest");                 ids.Add("ch");
         names.Add("Hero");                  ids.Add("hr");
         names.Add("Ladder");                ids.Add("ld");

@@ -339,7 +339,7 @@ public class Hero : LevelObject
 			{
 				// A new path step is taken only while steps remain; GetPath returns the next
 				// vertex toward the target, or null if unreachable.
-				if(Hud.Instance.steps_left > 0)
+				if(Hud.Instance.steps_left != 0)
 				{
 					Vertex v = Level.Instance.GetPath(X, Y, move_target_x, move_target_y);
 					if(v != null)

@@ -239,7 +239,7 @@ public class Level : ButtonListener {
             CreateLevel(current_info_level);
 
             // Setting -1 steps makes Play's increment skip and keeps CheckSteps from ending an
-            // editor test run, because CheckSteps only ends the game when steps_left is 0 or less.
+            // editor test run, because CheckSteps only ends the game when steps_left is 0.
             Hud.Instance.steps_left = -1;
             Hud.Instance.Init();
             Hud.Instance.Draw();
@@ -1352,7 +1352,7 @@ public class Level : ButtonListener {
     public void CheckSteps() {
         // This does nothing after a win, so a finishing move that uses the last step does not also
         // count as a loss.
-        if (!is_game_win && Hud.Instance.steps_left <= 0) {
+        if (!is_game_win && Hud.Instance.steps_left == 0) {
             LevelObject ladder = GetLevelObject(LevelObject.Other_Ladder);
             Ladder lad = ladder != null ? ladder.GetComponent<Ladder>() : null;
             if (lad != null) {

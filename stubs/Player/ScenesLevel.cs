@@ -40,6 +40,8 @@ public static partial class Scenes
 		}
 		((Component)Build.Get(level, "circle_fade_on_level")).gameObject.SetActive(false);
 		((Component)Build.Get(level, "message_on_level")).transform.localScale = Vector3.zero;
+		// The editor's play-test returns to the editor through this button (shown only then).
+		Build.Add<ButtonBase>((GameObject)Build.Get(level, "btn_editor"));
 
 		// The treasury panel is a template in the scene; its quit button talks to the level.
 		GameObject treasury = Host.Prefab("TreasuryPanel");
