@@ -139,7 +139,7 @@ public static class SPlayerPrefs
 		values = new Dictionary<string, string>();
 		if (File.Exists(FilePath))
 		{
-			foreach (string line in File.ReadAllLines(FilePath))
+			foreach (string line in System.IO.File.ReadAllLines(FilePath))
 			{
 				int tab = line.IndexOf('\t');
 				if (tab > 0) values[line.Substring(0, tab)] = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(line.Substring(tab + 1)));
@@ -168,7 +168,7 @@ public static class SPlayerPrefs
 		List<string> lines = new List<string>();
 		foreach (var kv in Values()) lines.Add(kv.Key + "\t" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(kv.Value)));
 		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllLines(FilePath, lines);
+		System.IO.File.WriteAllLines(FilePath, lines);
 	}
 }
 

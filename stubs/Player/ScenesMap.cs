@@ -59,6 +59,8 @@ public static partial class Scenes
 		Scrollbar bar = Build.Make<Scrollbar>("map_scroll_bar", root.transform, 600f, 0f);
 		bar.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(-25f, 0f);
 		Build.Buttons(map, "btn_play", "btn_quit");
+		// Editor builds (GlobalGame.is_editor) keep this button; it opens the level editor.
+		Build.Buttons(map, "btn_ed");
 		root.transform.Find("btn_play").localPosition = new Vector3(0f, -300f, 0f);
 		root.transform.Find("btn_quit").localPosition = new Vector3(-560f, -300f, 0f);
 		foreach (var f in new (string, object)[] { ("levels", levels), ("positions", positions), ("scroll_manager", scroll),
