@@ -6,7 +6,7 @@ using Xunit;
 public class LevelTests
 {
 	/// <summary>Opens a stored level as the map does, unturned, and passes its start dialogs.</summary>
-	static Session Play(int num, System.Action<Variables> setup = null)
+	internal static Session Play(int num, System.Action<Variables> setup = null)
 	{
 		Session s = new Session().Start("LevelPC");
 		GlobalGame.play_level_num = num;
@@ -20,7 +20,7 @@ public class LevelTests
 	}
 
 	/// <summary>Level 0's floor with only the hero at (0,0) and the given objects ("Name x y;...").</summary>
-	static Session Layout(string objects)
+	internal static Session Layout(string objects)
 	{
 		Session s = Play(0);
 		Host.Call(Level.Instance, "DeleteAllObjects");
@@ -34,7 +34,7 @@ public class LevelTests
 		return s;
 	}
 
-	static string State()
+	internal static string State()
 	{
 		var rest = Level.Instance.GetLevelObjects().Where(o => o && o.name != "Hero").Select(o => o.name + " " + o.X + "," + o.Y).OrderBy(n => n);
 		return Hero.Instance.X + "," + Hero.Instance.Y + " life " + Hud.Life + (Hud.is_poisoned ? " poisoned" : "") + " gold " + Hud.Gold
@@ -122,7 +122,7 @@ public class LevelTests
 		t.Run("click floor_0_2", "wait 1", "click floor_0_5", "wait 4");
 		Assert.True(Level.Instance.GetLevelObjects("DecorTorch").Count == 4 && !Hud.Instance.gameObject.activeSelf);
 		Assert.Empty(Level.Instance.GetLevelObjects("Ladder"));
-		Assert.Contains("'GlobalMap' couldn't be loaded", t.Run("click btn_quit_treasury", "wait 1"));
+		Assert.EndsWith("GlobalMap\n", t.Run("click btn_quit_treasury", "wait 3", "scene"));
 	}
 
 	[Theory]
@@ -193,14 +193,14 @@ public class LevelTests
 		Assert.Contains("DialogQuestCompleted", s.Run("show DialogManager"));
 		Hud.Instance.stars_left = 2;
 		Level.Instance.GameWin();
-		Assert.Equal((2, 20, 2, 15, 20), (v.levels_stars[2], v.levels_exps[2], v.exp_level, v.exp, v.score));
+		Assert.Equal((2, 20, 2, 15, 120), (v.levels_stars[2], v.levels_exps[2], v.exp_level, v.exp, v.score));
 		s.Run("wait 4");
 		Assert.True(DialogManager.Instance.FindShowingDialog("DialogLevelUp") && v.have_inventory);
 		Hud.Instance.stars_left = 3;
 		Level.Instance.GameWin();
 		Hud.Instance.stars_left = 1;
 		Level.Instance.GameWin();
-		Assert.Equal((3, 30, 25, 30), (v.levels_stars[2], v.levels_exps[2], v.exp, v.score));
+		Assert.Equal((3, 30, 25, 130), (v.levels_stars[2], v.levels_exps[2], v.exp, v.score));
 	}
 
 	[Theory]

@@ -10,12 +10,13 @@ using Xunit;
 public class MapTests
 {
 	/// <summary>Opens the map on a save made from a new game's vars as edit leaves them.</summary>
-	static Session Map(Action<Variables> edit)
+	internal static Session Map(Action<Variables> edit)
 	{
 		Session s = new Session();
 		s.Start("GlobalMap");
 		Variables v = Saver.Instance.vars;
 		v.remembed_seconds = Variables.GetCurrentTime();
+		v.second_delay_add_energy = 900f; // no point back for the second between save and load
 		edit(v);
 		StringWriter xml = new StringWriter();
 		new XmlSerializer(typeof(Variables)).Serialize(xml, v);
@@ -61,7 +62,7 @@ public class MapTests
 		Assert.Contains("text=\"Level 6\"", dialog);
 		Assert.Contains("Hero (", dialog);
 		Assert.Contains("ResPanel(Clone)", dialog);
-		Assert.Contains("'LevelPC'", s.Run("click DialogStartLevelOnGlobalMap/btn_play", "wait 1"));
+		Assert.EndsWith("LevelPC\n", s.Run("click DialogStartLevelOnGlobalMap/btn_play", "wait 3", "scene"));
 		Assert.Equal(4, Saver.Instance.vars.energy);
 		Assert.Equal(5, GlobalGame.play_level_num);
 	}
@@ -74,7 +75,7 @@ public class MapTests
 		Assert.Contains("text=\"+ 14:5", s.Run("show EnergyPanel"));
 		s.Run("wait 900");
 		Assert.Equal(1, Saver.Instance.vars.energy);
-		Assert.Contains("'LevelPC'", s.Run("click DialogEnergyShop/btn_close", "wait 1", "click LevelRoom(Clone)#0", "wait 1"));
+		Assert.EndsWith("LevelPC\n", s.Run("click DialogEnergyShop/btn_close", "wait 1", "click LevelRoom(Clone)#0", "wait 3", "scene"));
 	}
 
 	[Fact]
@@ -89,7 +90,7 @@ public class MapTests
 		Assert.Contains("fon (", s.Run("show LevelRoom(Clone)#5"));
 		s.Run("wait 1");
 		Assert.Equal(-1, GlobalMap.level_completed_num);
-		Assert.Contains("'LevelPC'", s.Run("click LevelRoom(Clone)#4", "wait 1"));
+		Assert.EndsWith("LevelPC\n", s.Run("click LevelRoom(Clone)#4", "wait 3", "scene"));
 		Assert.Equal(4, GlobalGame.play_level_num);
 	}
 
