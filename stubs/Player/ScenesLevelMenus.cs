@@ -10,7 +10,7 @@ public static partial class Scenes
 	static void LevelMenus(Level level, Hud hud, DialogManager dm)
 	{
 		Build.Add<ButtonBase>((GameObject)Build.Get(level, "btn_options"));
-		foreach (string name in new[] { "btn_restart", "btn_market" }) Build.Make<ButtonBase>(name, hud.transform).SetButtonListener(level);
+		foreach (string name in new[] { "btn_restart", "btn_market" }) Build.Obj(name, hud.transform).AddComponent<ButtonBase>().SetButtonListener(level);
 
 		Dialog<DialogLevelOptions>(dm, "btn_sound", "btn_music", "btn_wiki", "btn_restart", "btn_quit", "btn_close");
 		IList<GameObject> dialogs = (IList<GameObject>)Build.List(dm, "dialogs_prefabs");
