@@ -71,7 +71,8 @@ public class MusicManager : MonoBehaviour {
             case "GlobalMap":
                 time = GlobalMap.music_place_time;
                 break;
-            case "Level":
+            case "LevelPC":
+            case "LevelMobile":
                 time = Level.music_place_time;
                 break;
             default:

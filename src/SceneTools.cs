@@ -148,7 +148,8 @@ public class SceneTools: MonoBehaviour
 			case "GlobalMap":
 				GlobalMap.music_place_time = time;
 				break;
-			case "Level":
+			case "LevelPC":
+			case "LevelMobile":
 				Level.music_place_time = time;
 				break;
 		}

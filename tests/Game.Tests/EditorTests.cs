@@ -74,6 +74,10 @@ public class EditorTests
 		Assert.Equal("Hero 0,0 Ladder 5,5 Skeleton 4,2", string.Join(" ", Level.Instance.GetLevelObjects().Select(o => o.name + " " + o.X + "," + o.Y).OrderBy(n => n)));
 		s.Run("click btn_editor", "wait 2");
 		Assert.Equal(("EdManager", "Hero 0 0;Skeleton 4 2;Ladder 5 5"), (Host.active_scene, Layout()));
+		// The level's music goes on where it was (about 10 s in) when the level comes back.
+		s.Run("click main_play", "wait 3");
+		Assert.True(MusicManager.Instance.audio_source.time > 8f);
+		s.Run("click btn_editor", "wait 2");
 		s.Run("click main_create_walls", "wait 0.5");
 		Assert.Contains("Wall", Layout());
 		s.Run("click main_home", "wait 1");
