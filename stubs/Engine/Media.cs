@@ -1,5 +1,6 @@
 // Stand-in for Unity's media and rendering components. Nothing is drawn or heard: textures keep
-// their size, sprites and texts keep their state, sounds print a "[sound] name" line (an audio
+// their size, sprites and texts keep their state, sounds print a "[sound] name" line (a clip played
+// at a point adds "volume=V" when its volume is not 1, as `show` adds alpha; an audio
 // source's play position advances while it plays; a new clip stops it and starts over), and
 // Animation fires its clip's events by SendMessage when their time has passed since the object
 // was last activated. Camera maps screen pixels to world units around its position.
@@ -195,7 +196,7 @@ namespace UnityEngine
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
-			if (clip != null) Host.Log("[sound] " + clip.name);
+			if (clip != null) Host.Log("[sound] " + clip.name + (Mathf.Abs(volume - 1f) > 0.005f ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " volume={0:0.00}", volume) : ""));
 		}
 	}
 

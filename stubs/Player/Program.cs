@@ -88,12 +88,22 @@ public static class Player
 				if (parts.Length == 3 && Target(arg, out go) && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out s))
 				{
 					Press(go);
+					int locks = MouseLocks();
+					bool hovered = true;
 					for (int i = Mathf.RoundToInt(s / Host.frame_time); i > 0 && !Host.quit_requested; i--)
 					{
-						Host.Mouse(go, "OnMouseOver", "OnMouseDrag");
+						// A dialog opened meanwhile lies over the object (its fade's mouse lock takes
+						// the mouse): the object gets OnMouseExit, then no more OnMouseOver.
+						if (hovered && MouseLocks() > locks)
+						{
+							hovered = false;
+							Host.Mouse(go, "OnMouseExit");
+						}
+						if (hovered) Host.Mouse(go, "OnMouseOver");
+						Host.Mouse(go, "OnMouseDrag");
 						Host.Frame();
 					}
-					Release(go, true);
+					Release(go, hovered && MouseLocks() <= locks);
 				}
 				return;
 			case "drag":
@@ -170,6 +180,22 @@ public static class Player
 			if (found != null) return found;
 		}
 		return null;
+	}
+
+	/// <summary>How many dialogs' mouse locks are shown: each lies over the screen and takes the mouse.</summary>
+	static int MouseLocks()
+	{
+		int n = 0;
+		foreach (GameObject root in Host.Roots()) n += MouseLocks(root);
+		return n;
+	}
+
+	static int MouseLocks(GameObject go)
+	{
+		if (!go.activeInHierarchy) return 0;
+		int n = go.GetComponent<FadeForDialog>()?.mouse_lock.activeSelf == true ? 1 : 0;
+		foreach (Transform child in go.transform) n += MouseLocks(child.gameObject);
+		return n;
 	}
 
 	static Vector3 ScreenPoint(GameObject go)

@@ -85,7 +85,7 @@ public static partial class Scenes
 		FadeForDialog fade = Build.Prefab<FadeForDialog>("FadeForDialog");
 		fade.mouse_lock.SetActive(false);
 		Build.Set(dm, "pref_fade_for_dialog", fade.gameObject);
-		Dialog<DialogInfo>(dm);
+		Dialog<DialogInfo>(dm, "btn_close");
 		Dialog<DialogWiki>(dm, "btn_prev", "btn_next", "btn_close");
 	}
 

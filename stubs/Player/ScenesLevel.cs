@@ -7,9 +7,14 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	static readonly string[] level_items = { "Boots", "AngryRock", "Torchlight", "ScrollMeteorit", "ScrollPush", "Shield", "Gold", "Hammer", "Key", "PotionLife", "ElixirLife", "ExtraLife", "Diamond" };
+	static readonly string[] level_items = { "Boots", "AngryRock", "Torchlight", "ScrollMeteorit", "ScrollPush", "Shield", "Gold", "Hammer", "Key", "PotionLife", "ElixirLife", "ExtraLife", "Diamond",
+		// The market's bonuses: used from the inventory they drop on the hero's cell like any item.
+		"bonus_extra_coin", "bonus_extra_key", "bonus_extra_scroll_fire", "bonus_extra_life" };
 	static readonly string[] level_monsters = { "AngryTree", "Bat", "Skeleton", "Snake", "Spider", "BigSlime", "SmallSlime" };
-	static readonly string[] level_others = { "Door", "Wall", "SecretWall", "BrokenWall", "Sentry", "Chest", "Trader", "Price", "Blood", "SlimeBlood", "Cinder", "DecorTorch" };
+	static readonly string[] level_others = { "Door", "Wall", "SecretWall", "BrokenWall", "Sentry", "Chest", "Trader", "Price", "DecorTorch" };
+	// The remains a monster leaves (Bones has its own class): as InventoryItem leaves all of them
+	// out of its pushes, none stops a push.
+	static readonly string[] level_remains = { "Blood", "SlimeBlood", "Cinder" };
 	// Short effects that remove themselves after a second; markers stay until the level is cleared.
 	static readonly string[] level_effects = { "Steps", "FxMove", "FxMoveRed", "FxFlame", "FxSlash", "FxPoison", "FxRespawn", "FxStars", "FxBrokeWallSmoke" };
 	static readonly string[] level_markers = { "Image", "TutorialArrow", "sharp_star_2" };
@@ -116,6 +121,7 @@ public static partial class Scenes
 			m.can_be_pushed = m.block_for_pushing = true;
 		}
 		foreach (string name in level_others) LevelPrefab<LevelObject>(prefabs, name).block_for_pushing = true;
+		foreach (string name in level_remains) LevelPrefab<LevelObject>(prefabs, name);
 		LevelPrefab<Hero>(prefabs, "Hero");
 		LevelPrefab<Jewel>(prefabs, "Jewel").can_be_pushed = true;
 		LevelPrefab<Web>(prefabs, "Web");

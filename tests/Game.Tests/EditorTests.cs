@@ -57,14 +57,16 @@ public class EditorTests
 		using Session s = Editor();
 		s.Run("click main_play", "wait 0.5");
 		Assert.Contains("Place a hero and a ladder", s.Run("show DialogInfo"));
+		Assert.DoesNotContain("DialogInfo", s.Run("click DialogInfo/btn_close", "wait 0.5", "show DialogManager"));
 		s.Run("click inset_others", "click Hero", "click floor_0_0", "click Ladder", "click floor_5_5", "click inset_monsters",
 			"click Skeleton", "click floor_2_2", "click Spider", "click floor_3_0", "click main_delete", "click floor_3_0");
 		Assert.Contains("FxSmoke(Clone)", s.Run("show"));
 		s.Run("click main_delete", "drag floor_2_2 floor_4_2", "click main_save");
 		Assert.Equal("Hero 0 0;Skeleton 4 2;Ladder 5 5", Layout());
 		Assert.Equal("hr" + new string('_', 15) + "sk" + new string('_', 18) + "ld", Saver.Instance.vars.dung_levels[0].objects);
-		s.Run("hold Skeleton 1", "wait 0.5");
-		Assert.Contains("txt_name (0, 0) text=\"Skeleton\"", s.Run("show DialogWiki"));
+		string wiki = s.Run("hold Skeleton 1.5", "wait 0.5", "show DialogManager");
+		Assert.Equal(2, wiki.Split("DialogWiki").Length); // one page: the dialog takes the mouse from the held button
+		Assert.Contains("txt_name (0, 0) text=\"Skeleton\"", wiki);
 
 		s.Run("click main_play", "wait 3");
 		Assert.Equal((0, -1), (Level.play_level_num_from_editor, Hud.Instance.steps_left));

@@ -72,7 +72,7 @@ public class MenuTests
 	{
 		using Session s = LevelTests.Play(5, v => { v.have_bonus_extra_key = true; v.diamonds = 1; });
 		Assert.Contains("btn_sound", s.Run("key Escape", "wait 0.5", "show DialogLevelOptions"));
-		s.Run("click btn_sound", "click btn_music", "click DialogLevelOptions/btn_close", "wait 0.5");
+		Assert.Contains("[sound] click volume=0.00", s.Run("click btn_sound", "click btn_music", "click DialogLevelOptions/btn_close", "wait 0.5"));
 		Assert.Equal((false, false, 0f), (Saver.Instance.vars.sound_on, Saver.Instance.vars.music_on, SoundManager.Instance.volume_music));
 		s.Run("click btn_market", "wait 0.5", "click btn_buy#0", "click btn_buy#0");
 		Assert.Equal(("bonus_extra_key", 0), (string.Join(",", Hud.Items.Select(i => i.name)), Saver.Instance.vars.diamonds));
@@ -128,7 +128,8 @@ public class MenuTests
 	[InlineData("Key 2 0;Key 1 1", "ScrollPush", "1,0 life 3 gold 0 items  | Key 1,2 Key 3,0")]
 	[InlineData("Key 2 0;Wall 3 0;Skeleton 1 1;Wall 1 2", "ScrollPush", "1,0 life 3 gold 0 items  | Key 2,0 Skeleton 1,1 Wall 1,2 Wall 3,0")]
 	[InlineData("Wall 2 0;Key 3 0;Gold 1 5", "ScrollPush", "1,0 life 3 gold 0 items  | Gold 1,5 Key 3,0 Wall 2,0")]
-	[InlineData("", "Hammer", "1,0 life 3 gold 0 items  | Hammer 1,0")]
+	[InlineData("Snake 2 0;Blood 2 0", "ScrollPush", "1,0 life 3 gold 0 items  | Blood 2,0 Snake 3,0")]
+	[InlineData("", "bonus_extra_life", "1,0 life 3 gold 0 items  | bonus_extra_life 1,0")]
 	[InlineData("", "AngryRock", "1,0 life 3 gold 0 items AngryRock | ")]
 	[InlineData("Trader 1 0", "Key", "1,0 life 3 gold 1 items  | Trader 1,0")]
 	[InlineData("Trader 1 0", "AngryRock", "1,0 life 3 gold 0 items AngryRock | Trader 1,0")]
