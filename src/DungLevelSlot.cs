@@ -16,7 +16,6 @@ public class DungLevelSlot : ButtonListener {
 
 	public Vector3 move_target = Vector3.zero;
 
-	private string dung_level_name = string.Empty;
 	private string dung_level_objs = string.Empty;
 
 	/// <summary>
@@ -31,7 +30,7 @@ public class DungLevelSlot : ButtonListener {
 	/// </summary>
 	public void Set(InfoDungLevel _level) {
 		level = _level;
-		dung_level_name = level.name;
+		txt_name.text = level.name;
 		dung_level_objs = level.objects;
 		core.SetActive(true);
 		btn_add.gameObject.SetActive(false);

@@ -60,7 +60,7 @@ public class DungManager : ButtonListener {
 	public void DeleteSelectedDungLevel() {
 		Variables vars = Saver.Instance.vars;
 		foreach(DungLevelSlot slot in slots) {
-			if(slot.selected) {
+			if(slot.selected && !slot.add_slot) {
 				vars.dung_levels.Remove(slot.level);
 				slots.Remove(slot);
 				Destroy(slot.gameObject);

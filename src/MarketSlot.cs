@@ -34,14 +34,18 @@ public class MarketSlot : ButtonListener
     {
         Variables vars = Saver.Instance.vars;
 
-        // Ids containing "bonus" go to the HUD, limited to 3 items. Ids containing "bag_item" go
-        // to the bag. An id matching both would be charged twice.
+        // Ids containing "bonus" go to the HUD, limited to 3 items, or on the map, which has no
+        // HUD, to the bag. Ids containing "bag_item" go to the bag. An id matching both would be
+        // charged twice.
         if (item_id.IndexOf("bonus") >= 0)
         {
             if (Saver.Instance.vars.diamonds >= price && Hud.Items.Count < 3)
             {
                 vars.diamonds -= price;
-                Hud.Instance.AddItem(item_id);
+                if (Hud.Instance)
+                    Hud.Instance.AddItem(item_id);
+                else
+                    vars.ChangeBagItem(item_id, 1);
                 Level.PlaySound("Coin");
             }
         }

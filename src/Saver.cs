@@ -90,9 +90,8 @@ public class Saver
 			StreamReader file = File.OpenText(path);
 			string text = file.ReadToEnd();
 			file.Close();
-			text = Decrypt(text);
-			// A file that decrypts to nothing counts as a broken save: progress is cleared and the
-			// game returns to the Logo scene.
+			// An empty file counts as a broken save: progress is cleared and the game returns to the
+			// Logo scene.
 			if (text == string.Empty)
 			{
 				// Reset level
@@ -103,6 +102,8 @@ public class Saver
 			XmlSerializer serializer = new XmlSerializer(typeof(Variables));
 			try
 			{
+				// A file that fails to decrypt or decrypts to anything but a save goes the same way.
+				text = Decrypt(text);
 				TextReader reader = new StringReader(text);
 				vars = (Variables)serializer.Deserialize(reader);
 				is_loaded = true;
@@ -216,7 +217,7 @@ public class Saver
 	}
 
 	/// <summary>
-	/// Invalid Base64 or a bad padding block throws here, and Load does not catch it.
+	/// Invalid Base64 or a bad padding block throws here; Load catches it as a broken save.
 	/// </summary>
 	private static string Decrypt(string s)
 	{

@@ -96,7 +96,15 @@ public class SlotCollection : MonoBehaviour
 		{
 			v.ChangeBagItem(collection.prices_ids[i], -collection.prices_counts[i]);
 		}
-		v.ChangeBagItem(collection.good_id, collection.good_count);
+		// A diamond good is the currency, as the daily reward gives it; other goods go into the bag.
+		if (collection.good_id == "diamond")
+		{
+			v.diamonds += collection.good_count;
+		}
+		else
+		{
+			v.ChangeBagItem(collection.good_id, collection.good_count);
+		}
 
 		// The collection leaves the list together with its slot, so the dialog tops the list up
 		// with a new one.

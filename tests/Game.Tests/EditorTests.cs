@@ -48,7 +48,12 @@ public class EditorTests
 		s.Run("wait 0.5", "click DungLevelSlot(Clone)#0", "click del", "wait 1");
 		Assert.Single(Saver.Instance.vars.dung_levels);
 		s.Start("DungManager");
-		Assert.Equal(2, s.Run("wait 0.5", "show dung_scroll_content").Split("DungLevelSlot").Length - 1);
+		string list = s.Run("wait 0.5", "show dung_scroll_content");
+		Assert.Equal(2, list.Split("DungLevelSlot").Length - 1);
+		Assert.Contains("txt_name (0, 0) text=\"" + Saver.Instance.vars.dung_levels[0].name + "\"", list);
+		// The add slot, last on a loaded list, is never deleted.
+		s.Run("click DungLevelSlot(Clone)#1", "click del", "wait 1");
+		Assert.Contains("btn_add", s.Run("show dung_scroll_content"));
 	}
 
 	[Fact]

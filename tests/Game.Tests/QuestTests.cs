@@ -61,7 +61,7 @@ public class QuestTests
 			v.have_shop = true;
 			v.collection_num = 2;
 			v.collections.Add(new InfoCollection { good_id = "bonus_extra_key", prices_ids = { "jewel_1", "jewel_3" }, prices_counts = { 2, 1 } });
-			v.collections.Add(new InfoCollection { good_id = "jewel_7", prices_ids = { "jewel_2" }, prices_counts = { 1 } });
+			v.collections.Add(new InfoCollection { good_id = "diamond", good_count = 3, prices_ids = { "jewel_2" }, prices_counts = { 1 } });
 			v.ChangeBagItem("jewel_1", 3);
 			v.ChangeBagItem("jewel_3", 1);
 		});
@@ -76,7 +76,13 @@ public class QuestTests
 		Variables vars = Saver.Instance.vars;
 		Assert.Equal(new[] { "jewel_1", "bonus_extra_key" }, vars.bag_items);
 		Assert.Equal(new[] { 1, 1 }, vars.bag_counts);
-		Assert.Equal(("jewel_7", 4, 5), (vars.collections[0].good_id, vars.collections.Count, vars.collection_num));
+		Assert.Equal(("diamond", 4, 5), (vars.collections[0].good_id, vars.collections.Count, vars.collection_num));
+		// A diamond good is the currency, not a bag item.
+		int diamonds = vars.diamonds;
+		vars.ChangeBagItem("jewel_2", 1);
+		s.Run("click SlotCollection(Clone)#0", "wait 1", "click DialogExchange/btn_yes", "wait 2");
+		Assert.Equal(diamonds + 3, vars.diamonds);
+		Assert.Equal(new[] { "jewel_1", "bonus_extra_key" }, vars.bag_items);
 		// The new collections are random: with no jewels left none can be bought.
 		vars.ChangeBagItem("jewel_1", -1);
 		s.Run("wait 0.1");

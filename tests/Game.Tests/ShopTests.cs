@@ -61,12 +61,15 @@ public class ShopTests
 	[Fact]
 	public void TheShopBuysIntoTheBagWithDiamondsAndRefusesWithoutOrWhenTheBagIsFull()
 	{
-		using Session s = Bag(5, 3, "bag_item_food_1");
+		using Session s = Bag(5, 4, "bag_item_food_1");
+		Saver.Instance.vars.have_bonus_extra_key = true;
 		Assert.Contains("text=\"Roast meat\"", s.Run("click btn_shop", "wait 1", "show DialogShop"));
-		s.Run("click btn_buy#0", "click btn_buy#1", "click btn_buy#1");
+		// The map has no HUD: a bought bonus goes into the bag.
+		s.Run("click btn_buy#0", "click btn_buy#3", "click btn_buy#1", "click btn_buy#1");
 		Variables v = Saver.Instance.vars;
 		Assert.Equal(0, v.diamonds);
-		Assert.Equal(new[] { 2, 1 }, v.bag_counts);
+		Assert.Equal(new[] { "bag_item_food_1", "bonus_extra_key", "bag_item_food_2" }, v.bag_items);
+		Assert.Equal(new[] { 2, 1, 1 }, v.bag_counts);
 		Assert.Equal(2, v.quests_count[v.quests_id.IndexOf(Info.quest_to_buy_10_bag_items)]);
 		v.diamonds = 5;
 		for (int i = v.bag_items.Count; i < DialogHero.max_slot_count; i++) v.ChangeBagItem("item_" + i, 1);

@@ -65,11 +65,15 @@ public class StartTests
 		Assert.Matches("^[A-Za-z0-9+/]+=*$", text);
 
 		var encrypt = typeof(Saver).GetMethod("Encrypt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-		File.WriteAllText(Path.Combine(s.save, "save.txt"), (string)encrypt.Invoke(null, new object[] { "<broken" }));
-		s.Start();
-		Assert.EndsWith("LoadingLevel\n", s.Run("wait 1", "scene"));
-		Assert.EndsWith("Logo\n", s.Run("wait 1.5", "scene"));
-		Assert.False(Saver.Instance.vars.showed_comics);
+		// Text that decrypts to no save, text that isn't Base64.
+		foreach (string broken in new[] { (string)encrypt.Invoke(null, new object[] { "<broken" }), "broken save ###" })
+		{
+			File.WriteAllText(Path.Combine(s.save, "save.txt"), broken);
+			s.Start();
+			Assert.EndsWith("LoadingLevel\n", s.Run("wait 1", "scene"));
+			Assert.EndsWith("Logo\n", s.Run("wait 1.5", "scene"));
+			Assert.False(Saver.Instance.vars.showed_comics);
+		}
 	}
 
 	[Fact]
