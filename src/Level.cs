@@ -1482,9 +1482,11 @@ public class Level : ButtonListener {
     public int GetNeedSteps() {
 
         if (current_info_level == null) return 0;
+        // A generated level has no stored minimum and gets the 99 steps Create gives it.
+        if (current_info_level.level_min_steps == string.Empty) return 99;
 
         // Parses level_min_steps as an integer and adds a margin of 12 moves, so a level whose
-        // stored minimum is "8" starts with 20 steps. A non-numeric or empty value makes int.Parse
+        // stored minimum is "8" starts with 20 steps. A non-numeric value makes int.Parse
         // throw; a null info level gives 0 steps, which CheckSteps then treats as out of moves.
         int min_steps = int.Parse(current_info_level.level_min_steps);
 

@@ -106,6 +106,15 @@ public class LevelTests
 		Assert.Equal((3, 0), (Hud.Life, Saver.Instance.vars.diamonds));
 		Assert.True(Hero.Instance.gameObject.activeSelf);
 		Assert.Empty(Level.Instance.GetLevelObjects("Cross"));
+
+		// A generated level respawns too, with the 99 steps it starts with.
+		s.Start("LevelPC").Run("wait 0.5");
+		Saver.Instance.vars.diamonds = 5;
+		Hud.Instance.steps_left = 9;
+		Hud.Instance.ChangeLife(-3);
+		s.Run("wait 3", "click btn_respawn", "wait 4");
+		Assert.Equal((99, 0, 0), (Hud.Instance.steps_left, Saver.Instance.vars.diamonds, Host.exceptions));
+		Assert.Empty(Level.Instance.GetLevelObjects("Cross"));
 	}
 
 	[Fact]
