@@ -63,7 +63,7 @@ public class Hero : LevelObject
 		if(Hud.Instance == null)
 			return;
 
-		if(this != null)
+		if(!Level.Instance.IsPause())
 		{
 			//Keyboard Control(Moving)
 			if(Input.GetKeyDown(KeyCode.RightArrow))

@@ -46,6 +46,8 @@ public class LevelTests
 	{
 		using Session s = Play(1);
 		s.Run("key DownArrow", "wait 0.3", "key DownArrow", "wait 0.3", "key DownArrow", "wait 0.3");
+		// Keys do nothing while the options are open.
+		s.Run("key Escape", "wait 0.5", "key Space", "key UpArrow", "wait 0.3", "click DialogLevelOptions/btn_close", "wait 0.5");
 		Assert.StartsWith("0,3 life 3 gold 0 items  | Door 5,2 Key 0,3 Ladder 5,0", State());
 		Assert.Contains("Key (", s.Run("key Space", "wait 0.3", "show inventory"));
 		Assert.Contains("text=\"20\"", s.Run("show txt_steps"));
