@@ -106,15 +106,16 @@ public class MapTests
 
 	[Theory]
 	// 22 one-star levels: exp level 3, pack 2 closed, so the current level is the last playable, 21.
-	[InlineData(1, 21, true)]
+	[InlineData(22, 1, 21, true)]
 	// 22 three-star levels: exp level 7 opens pack 2, whose first level becomes current.
-	[InlineData(3, 22, false)]
-	public void TheCurrentLevelIsClampedToTheLastPlayableAndPacksOpenByExpLevel(int stars, int current, bool locked)
+	[InlineData(22, 3, 22, false)]
+	// 24 three-star levels: pack 2 holds the last levels too, so the 25th is current.
+	[InlineData(24, 3, 24, false)]
+	public void TheCurrentLevelIsClampedToTheLastPlayableAndPacksOpenByExpLevel(int levels, int stars, int current, bool locked)
 	{
-		using Session s = Map(v => Stars(v, 22, stars));
+		using Session s = Map(v => Stars(v, levels, stars));
 		string lock2 = s.Run("wait 0.5", "show area_lock_2");
 		Assert.Equal(locked, lock2.Contains("lock_obj"));
-		Assert.Contains("lock_obj", s.Run("show area_lock_3"));
 		Assert.Contains("level_lock", s.Run("show LevelRoom(Clone)#" + (current + 1)));
 		s.Run("wait 2", "click DialogLogo(Clone)", "wait 2", "click btn_play", "wait 1");
 		Assert.Equal(current, GlobalGame.play_level_num);

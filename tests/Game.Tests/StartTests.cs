@@ -91,7 +91,7 @@ public class StartTests
 		s.Start().Run("wait 0.1");
 		var levels = StorageLevels.Instance.levels;
 		Assert.True(levels.Count(l => l.level_pack == 1) >= 20);
-		Assert.Equal(new[] { 1, 2, 3, 4 }, levels.Select(l => l.level_pack).Distinct());
+		Assert.Equal(new[] { 1, 2 }, levels.Select(l => l.level_pack).Distinct());
 		Assert.All(levels, l => Assert.Single(l.objects, o => o.object_name == LevelObject.Other_Hero));
 		Assert.All(levels, l => Assert.Single(l.objects, o => o.object_name == LevelObject.Other_Ladder));
 	}
