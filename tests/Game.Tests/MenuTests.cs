@@ -105,19 +105,21 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheMeteoriteTargetsMonstersAndWebsAndBurnsWhatStandsOnTheChosenCellAndAJewelShowsItsTutorial()
+	public void TheMeteoriteTargetsMonstersAndWebsAndBurnsWhatStandsOnTheChosenCellAndLevelFoursJewelShowsItsTutorial()
 	{
-		using Session s = LevelTests.Layout("Spider 2 2;Key 2 2;Web 3 3;TutorJewel 1 0");
+		using Session s = LevelTests.Layout("Spider 2 2;Key 2 2;Web 3 3");
 		Hud.Instance.AddItem("ScrollMeteorit");
 		s.Run("wait 1", "key Alpha1", "wait 0.5");
 		Assert.Equal("DialogSelectTarget", Showing());
 		Assert.Equal(3, s.Run("show").Split("FxSight (").Length);
 		s.Run("click FxSight#0", "wait 1");
-		Assert.Equal("0,0 life 3 gold 0 items  | Cinder 2,2 jewel_1 1,0 Key 2,2 Web 3,3", LevelTests.State());
+		Assert.Equal("0,0 life 3 gold 0 items  | Cinder 2,2 Key 2,2 Web 3,3", LevelTests.State());
 		Assert.Null(Showing());
-		s.Run("click floor_1_0", "wait 3");
-		Assert.Contains("text=\"Jewel\"", s.Run("show DialogTutorialHelp"));
-		s.Run("click DialogTutorialHelp", "wait 1");
+		s.Quit();
+		using Session t = LevelTests.Play(3);
+		t.Run("click floor_0_1", "wait 3");
+		Assert.Contains("text=\"Jewel\"", t.Run("show DialogTutorialHelp"));
+		t.Run("click DialogTutorialHelp", "wait 1");
 		Assert.Null(Showing());
 	}
 
