@@ -46,6 +46,8 @@ public class LevelTests
 	{
 		using Session s = Play(1);
 		s.Run("key DownArrow", "wait 0.3", "key DownArrow", "wait 0.3", "key DownArrow", "wait 0.3");
+		// Keys do nothing while the options are open.
+		s.Run("key Escape", "wait 0.5", "key Space", "key UpArrow", "wait 0.3", "click DialogLevelOptions/btn_close", "wait 0.5");
 		Assert.StartsWith("0,3 life 3 gold 0 items  | Door 5,2 Key 0,3 Ladder 5,0", State());
 		Assert.Contains("Key (", s.Run("key Space", "wait 0.3", "show inventory"));
 		Assert.Contains("text=\"20\"", s.Run("show txt_steps"));
@@ -105,6 +107,15 @@ public class LevelTests
 		s.Run("click btn_respawn", "wait 4");
 		Assert.Equal((3, 0), (Hud.Life, Saver.Instance.vars.diamonds));
 		Assert.True(Hero.Instance.gameObject.activeSelf);
+		Assert.Empty(Level.Instance.GetLevelObjects("Cross"));
+
+		// A generated level respawns too, with the 99 steps it starts with.
+		s.Start("LevelPC").Run("wait 0.5");
+		Saver.Instance.vars.diamonds = 5;
+		Hud.Instance.steps_left = 9;
+		Hud.Instance.ChangeLife(-3);
+		s.Run("wait 3", "click btn_respawn", "wait 4");
+		Assert.Equal((99, 0, 0), (Hud.Instance.steps_left, Saver.Instance.vars.diamonds, Host.exceptions));
 		Assert.Empty(Level.Instance.GetLevelObjects("Cross"));
 	}
 
