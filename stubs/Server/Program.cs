@@ -1,13 +1,11 @@
 // Stand-in for the game's two web endpoints, run on this machine: `index666.php?player_id=N` answers
 // the stored record of player N; `api/connect.php` takes the posted username, password and email,
 // stores a new account (or checks the password of an existing one) and answers with its id or why
-// it was refused. Accounts are kept in a text file, one a line; passwords only as salted hashes.
+// it was refused. Accounts are kept in a text file, one a line.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -64,7 +62,7 @@ public static class StandInServer
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 		}
 
-		/// <summary>id, username, email, salt, hash of each stored account.</summary>
+		/// <summary>id, username, email, password of each stored account.</summary>
 		List<string[]> All()
 		{
 			return File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('\t')).ToList() : new List<string[]>();
@@ -78,28 +76,16 @@ public static class StandInServer
 		public string Connect(string name, string password, string email)
 		{
 			if (name == string.Empty) return "refused: the username is empty";
-			if (!Regex.IsMatch(name, @"^[\w.-]{1,12}$")) return "refused: the username may hold only letters, digits, '.', '-' and '_', at most 12";
 			if (password == string.Empty) return "refused: the password is empty";
 			lock (this)
 			{
 				List<string[]> all = All();
-				string[] old = all.Find(a => a[1].Equals(name, StringComparison.OrdinalIgnoreCase));
-				if (old != null)
-				{
-					bool same = CryptographicOperations.FixedTimeEquals(Hash(password, Convert.FromBase64String(old[3])), Convert.FromBase64String(old[4]));
-					return same ? "id=" + old[0] : "refused: wrong password for " + old[1];
-				}
-				if (!Regex.IsMatch(email, @"^[^@\s]+@[^@\s]+\.[^@\s]+$")) return "refused: '" + email + "' is not an e-mail address";
-				byte[] salt = RandomNumberGenerator.GetBytes(16);
-				int id = all.Count == 0 ? 1 : all.Max(a => int.Parse(a[0])) + 1;
-				File.AppendAllLines(path, new[] { string.Join("\t", id, name, email, Convert.ToBase64String(salt), Convert.ToBase64String(Hash(password, salt))) });
+				string[] old = all.Find(a => a[1] == name);
+				if (old != null) return old[3] == password ? "id=" + old[0] : "refused: wrong password for " + old[1];
+				int id = all.Count + 1;
+				File.AppendAllLines(path, new[] { string.Join("\t", id, name, email, password) });
 				return "id=" + id;
 			}
-		}
-
-		static byte[] Hash(string password, byte[] salt)
-		{
-			return Rfc2898DeriveBytes.Pbkdf2(password, salt, 100000, HashAlgorithmName.SHA256, 32);
 		}
 	}
 }
