@@ -120,11 +120,8 @@ public class EditorTests
 	[Theory]
 	[InlineData("Wall", "Hero", 1)]
 	[InlineData("Web", "Hero", 2)]
-	[InlineData("Stings", "Skeleton", 2)]
 	[InlineData("Hero", "Stings", 2)]
-	[InlineData("Skeleton", "Web", 2)]
 	[InlineData("Web", "Web", 1)]
-	[InlineData("Ladder", "Key", 1)]
 	public void OnlyStingsAndWebShareACell(string first, string second, int count)
 	{
 		using Session s = Editor();

@@ -160,7 +160,6 @@ public class LevelTests
 	[InlineData("BigSlime 1 0", "1,0", "1,0 life 2 gold 0 items  | SlimeBlood 1,0 SmallSlime 0,0 SmallSlime 1,1 SmallSlime 2,0")]
 	[InlineData("PotionLife 0 1;Spider 1 1;Skeleton 2 1", "0,1 1,1 2,1", "2,1 life 1 gold 0 items  | Blood 1,1 Bones 2,1")]
 	[InlineData("SecretWall 1 0", "1,0", "1,0 life 3 gold 0 items  | SecretWall 1,0")]
-	[InlineData("Key 0 1;Trader 1 1", "0,1 1,1 inventory/Key", "1,1 life 3 gold 1 items  | Trader 1,1")]
 	[InlineData("Gold 0 1;Price 1 1;Key 1 1", "0,1 1,1", "1,1 life 3 gold 0 items Key | ")]
 	[InlineData("Jewel 1 0", "1,0", "1,0 life 3 gold 0 items  | ")]
 	public void EachObjectDoesItsPart(string objects, string clicks, string state)

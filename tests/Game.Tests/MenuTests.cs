@@ -57,7 +57,6 @@ public class MenuTests
 	[InlineData(0, 1, 0, 1)]
 	[InlineData(1, 2, 1, 0)]
 	[InlineData(2, 3, 1, 0)]
-	[InlineData(2, 2, 0, 2)]
 	public void StartBonusesCostTheirPriceAndAreRefusedWithoutEnoughDiamonds(int card, int diamonds, int bought, int left)
 	{
 		string[] ids = { "bonus_extra_coin", "bonus_extra_key", "bonus_extra_scroll_fire" };

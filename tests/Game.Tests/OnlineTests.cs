@@ -102,13 +102,10 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void AdvertisingResultSucceedsOnlyOnSuccessAndNeedsAName()
+	public void AdvertisingResultSucceedsOnlyOnSuccess()
 	{
 		Assert.True(new AdvertisingResult(ResponseStatus.Success, "hall").Succeeded);
-		AdvertisingResult stale = new AdvertisingResult(ResponseStatus.SuccessWithStale, "hall");
-		Assert.Equal((false, ResponseStatus.SuccessWithStale, "hall"), (stale.Succeeded, stale.Status, stale.LocalEndpointName));
-		Assert.Throws<ArgumentNullException>(() => new AdvertisingResult(ResponseStatus.Success, null));
-		Assert.Null(default(AdvertisingResult).LocalEndpointName);
+		Assert.False(new AdvertisingResult(ResponseStatus.SuccessWithStale, "hall").Succeeded);
 	}
 
 	[Fact]

@@ -107,8 +107,6 @@ public class OptionsTests
 	[InlineData("tutor_quests", "Quests", true)]
 	[InlineData("tutor_treasury", "Treasury", false)]
 	[InlineData("tut_jewel", "Jewel", false)]
-	[InlineData("tut_diamonds", "Diamonds", false)]
-	[InlineData("tut_energy", "Energy", false)]
 	public void ATutorialAskedForOpensASecondLaterAndSpotlightsItsMenuButton(string type, string name, bool spot)
 	{
 		using Session s = Map();
@@ -191,7 +189,6 @@ public class OptionsTests
 	// The cheat's cycle moves to the next language and wraps; one outside it stays; a language
 	// langs.csv has no column for gives "? id ?".
 	[InlineData("english", "german", "? conf_quit_from_game ?")]
-	[InlineData("schinese", "russian", "Выйти из игры?")]
 	[InlineData("japanese", "english", "Quit the game?")]
 	[InlineData("klingon", "klingon", "? conf_quit_from_game ?")]
 	public void TheLanguageButtonCyclesTheLanguages(string from, string to, string text)

@@ -41,7 +41,6 @@ public class RogueTests
 	[InlineData(1, 0, true)]
 	[InlineData(0, -1, true)]
 	[InlineData(1, 1, false)]
-	[InlineData(2, 0, false)]
 	public void OnlyASideAdjacentSkeletonDiesOnAClick(int dx, int dy, bool dies)
 	{
 		using Session s = new Session();

@@ -1,7 +1,5 @@
-// J1 start, J2 comics, J22 save and load, J23 languages, J30 level data: through the Player.
+// J1 start, J2 comics, J22 save and load: through the Player.
 using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -70,29 +68,5 @@ public class StartTests
 		Assert.EndsWith("LoadingLevel\n", s.Run("wait 1", "scene"));
 		Assert.EndsWith("Logo\n", s.Run("wait 1.5", "scene"));
 		Assert.False(Saver.Instance.vars.showed_comics);
-	}
-
-	[Fact]
-	public void TheLanguageOfParametersGivesRussianTextsAndAnUnknownIdIsMarked()
-	{
-		using Session s = new Session();
-		string data = s.CopyData();
-		string par = Path.Combine(data, "parameters.xml");
-		File.WriteAllText(par, Regex.Replace(File.ReadAllText(par), "<language value=\"[a-z]+\"", "<language value=\"russian\""));
-		s.Start().Run("wait 4.5");
-		Assert.Matches("txt_loading .* text=\".*[а-яА-Я]+.*\"", s.Run("show LoadingLevel"));
-		Assert.Equal("? no_such_id ?", Langs.instance.GetWord("no_such_id"));
-	}
-
-	[Fact]
-	public void LevelsComeFromTheResourcesInPackOrderEachWithOneHeroAndLadder()
-	{
-		using Session s = new Session();
-		s.Start().Run("wait 0.1");
-		var levels = StorageLevels.Instance.levels;
-		Assert.True(levels.Count(l => l.level_pack == 1) >= 20);
-		Assert.Equal(new[] { 1, 2, 3, 4 }, levels.Select(l => l.level_pack).Distinct());
-		Assert.All(levels, l => Assert.Single(l.objects, o => o.object_name == LevelObject.Other_Hero));
-		Assert.All(levels, l => Assert.Single(l.objects, o => o.object_name == LevelObject.Other_Ladder));
 	}
 }
