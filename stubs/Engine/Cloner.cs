@@ -37,7 +37,6 @@ namespace UnityEngine.StandIn
 			go.is_prefab = false;
 			go.active_self = source.active_self;
 			go.tag = source.tag;
-			go.layer = source.layer;
 			map[source] = go;
 			map[source.transform] = go.transform;
 			go.transform.localPosition = source.transform.localPosition;

@@ -459,16 +459,6 @@ namespace UnityEngine.StandIn
 			invokes.Add(new Invocation { target = target, method = method, due = time + delay });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Exists(i => i.target == target && i.method == method);
-		}
-
 		// ---- coroutines ----
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -483,18 +473,6 @@ namespace UnityEngine.StandIn
 			Step(co);
 			if (!co.done) coroutines.Add(co);
 			return co;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, Coroutine which)
-		{
-			foreach (Coroutine co in coroutines.ToArray())
-			{
-				if (co.owner == owner && (which == null || co == which))
-				{
-					co.done = true;
-					coroutines.Remove(co);
-				}
-			}
 		}
 
 		static void StepCoroutines()

@@ -52,11 +52,10 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture;
-		public Rect rect;
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture == null ? string.Empty : texture.name };
+			return new Sprite { texture = texture, name = texture == null ? string.Empty : texture.name };
 		}
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixels_per_unit, uint extrude)
@@ -68,16 +67,9 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public void SetFloat(string property, float value)
 		{
-			floats[property] = value;
-		}
-
-		public float GetFloat(string property)
-		{
-			return floats.TryGetValue(property, out float v) ? v : 0f;
 		}
 	}
 
@@ -145,7 +137,6 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length = 1f;
 	}
 
 	public class AudioSource : Behaviour
@@ -153,7 +144,6 @@ namespace UnityEngine
 		AudioClip m_clip;
 		public float volume = 1f;
 		public float time;
-		public bool loop;
 		internal bool playing;
 
 		public bool isPlaying { get { return playing; } }
@@ -221,7 +211,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		float played;
 		int next_event;
 		bool playing;
@@ -230,7 +219,7 @@ namespace UnityEngine
 
 		void OnEnable()
 		{
-			if (playAutomatically) Play();
+			Play();
 		}
 
 		public bool Play()
@@ -262,8 +251,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 360f;
-
 		/// <summary>The enabled camera of the scene tagged MainCamera, else the first one found.</summary>
 		public static Camera main
 		{
@@ -274,7 +261,7 @@ namespace UnityEngine
 				{
 					foreach (Camera c in AllIn(root))
 					{
-						if (c.CompareTag("MainCamera")) return c;
+						if (c.tag == "MainCamera") return c;
 						if (first == null) first = c;
 					}
 				}

@@ -79,12 +79,6 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keep_on_load = true;
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			GameObject go = original as GameObject ?? (original as Component)?.gameObject;
-			return Cloner.Instantiate(original, go.transform.position);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Cloner.Instantiate(original, position, rotation);
@@ -105,7 +99,6 @@ namespace UnityEngine
 		readonly Transform m_transform;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object")
 		{
@@ -118,11 +111,6 @@ namespace UnityEngine
 			m_transform.go = this;
 			components.Add(m_transform);
 			Host.AddRoot(this);
-		}
-
-		public GameObject(string name, params Type[] types) : this(name)
-		{
-			foreach (Type t in types) AddComponent(t);
 		}
 
 		public Transform transform { get { return m_transform; } }
@@ -181,16 +169,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components)
-			{
-				if (!c.destroyed && c is T t) list.Add(t);
-			}
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			T own = GetComponent<T>();
@@ -201,11 +179,6 @@ namespace UnityEngine
 				if (t != null) return t;
 			}
 			return default(T);
-		}
-
-		public bool CompareTag(string t)
-		{
-			return tag == t;
 		}
 
 		public void SendMessage(string method_name)
@@ -243,24 +216,9 @@ namespace UnityEngine
 			return go.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return go.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return go.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return go.GetComponentInChildren<T>();
-		}
-
-		public bool CompareTag(string t)
-		{
-			return go.tag == t;
 		}
 
 		public void SendMessage(string method_name)
@@ -293,11 +251,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_enabled && go != null && go.activeInHierarchy; }
-		}
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -313,39 +266,9 @@ namespace UnityEngine
 			return Host.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			Host.StopCoroutines(this, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Host.StopCoroutines(this, null);
-		}
-
 		public void Invoke(string method_name, float time)
 		{
 			Host.Invoke(this, method_name, time);
-		}
-
-		public void CancelInvoke()
-		{
-			Host.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke(string method_name)
-		{
-			Host.CancelInvoke(this, method_name);
-		}
-
-		public bool IsInvoking(string method_name)
-		{
-			return Host.IsInvoking(this, method_name);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 
@@ -373,10 +296,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
@@ -385,30 +304,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute
 	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max)
-		{
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -11,8 +11,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Host.frame_time; } }
-		public static float time { get { return Host.time; } }
-		public static int frameCount { get { return Host.frame_count; } }
 	}
 
 	public enum KeyCode
@@ -91,22 +89,11 @@ namespace UnityEngine
 		{
 			Host.Log(message == null ? "Null" : message.ToString());
 		}
-
-		public static void LogWarning(object message)
-		{
-			Log(message);
-		}
-
-		public static void LogError(object message)
-		{
-			Log(message);
-		}
 	}
 
 	public class TextAsset : Object
 	{
 		public string text;
-		public byte[] bytes;
 	}
 
 	public static class Resources
@@ -130,7 +117,7 @@ namespace UnityEngine
 				}
 				else
 				{
-					o = new TextAsset { text = System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'), bytes = data };
+					o = new TextAsset { text = System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF') };
 				}
 				o.name = Path.GetFileName(name);
 				return o;

@@ -68,36 +68,14 @@ namespace UnityEngine
 			set { local_euler = m_parent == null ? value : value - m_parent.eulerAngles; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return Quaternion.Euler(local_euler); }
-			set { local_euler = value.eulerAngles; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return Quaternion.Euler(eulerAngles); }
-			set { eulerAngles = value.eulerAngles; }
-		}
-
 		public void Rotate(Vector3 euler)
 		{
 			local_euler += euler;
 		}
 
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
-		}
-
 		public void Translate(Vector3 translation)
 		{
 			position += translation;
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z));
 		}
 
 		public Transform parent
@@ -147,11 +125,6 @@ namespace UnityEngine
 			return children[index];
 		}
 
-		public int GetSiblingIndex()
-		{
-			return m_parent == null ? 0 : m_parent.children.IndexOf(this);
-		}
-
 		/// <summary>Finds a child by name, or a descendant by a path such as "A/B".</summary>
 		public Transform Find(string path)
 		{
@@ -176,15 +149,6 @@ namespace UnityEngine
 		public Transform FindChild(string path)
 		{
 			return Find(path);
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-			{
-				if (t == p) return true;
-			}
-			return false;
 		}
 
 		public IEnumerator GetEnumerator()

@@ -23,7 +23,6 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public class RawImage : Graphic
@@ -34,7 +33,6 @@ namespace UnityEngine.UI
 	public class Scrollbar : MonoBehaviour
 	{
 		public float value;
-		public float size;
 	}
 
 	public class InputField : MonoBehaviour
