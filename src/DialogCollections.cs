@@ -299,6 +299,7 @@ public class DialogCollections : DialogBase
         {
             Destroy(slots[i].gameObject);
         }
+        slots.Clear();
 
         Variables v = Saver.Instance.vars;
         v.collections.Clear();

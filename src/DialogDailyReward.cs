@@ -65,7 +65,7 @@ public class DialogDailyReward : DialogBase
 
 		// Start and finish are the same point, so the hero simply sits on the last claimed floor
 		// until FinishShow starts the climb.
-		if (cur_day_combo - 1 >= 0)
+		if (cur_day_combo - 1 >= 0 && cur_day_combo - 1 < daily_floors.Count)
 		{
 			Vector3 start_pos = daily_floors[cur_day_combo - 1].hero_pos.transform.position;
 			Vector3 finish_pos = daily_floors[cur_day_combo - 1].hero_pos.transform.position;

@@ -59,8 +59,8 @@ public class DialogLevelCompleted : DialogBase
         for (int inx = 0; inx < fx_get_stars.Count; inx ++)
         {
             // Only newly earned stars animate, 0.3 s apart. Stars already held were shown
-            // instantly in Set.
-            if (inx+1 > old_stars){
+            // instantly in Set, and stars not earned stay hidden.
+            if (inx+1 > old_stars && inx < stars){
                 fx_get_stars[inx].Show(num * 0.3f);
                 num ++;
             }

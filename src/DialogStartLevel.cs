@@ -122,7 +122,7 @@ public class DialogStartLevel : DialogBase {
 				pos.x = 140*i - ls_bonuses.Count*140/2 + 70;
 				// With no stars the star panel is hidden, so the cards are raised 50 into its
 				// space.
-				if(stars_left == 0)
+				if(stars_left <= 0)
 				{
 					pos.y = 50.0f;
 				}

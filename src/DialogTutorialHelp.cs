@@ -57,7 +57,7 @@ public class DialogTutorialHelp : DialogBase {
 			if(circle_fade)
 			{
 				circle_fade.transform.SetParent(this.transform);
-				circle_fade.transform.localPosition = pos;
+				circle_fade.transform.localPosition = new Vector3(pos.x - transform.position.x, pos.y - transform.position.y, 100.0f);
 
 				circle_fade.Show();
 			}

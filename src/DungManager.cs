@@ -43,13 +43,16 @@ public class DungManager : ButtonListener {
 	}
 
 	/// <summary>
-	/// The new slot is placed after the add slot, since it is appended to the end of the list.
+	/// The new slot is appended to the end of the list, then swapped with the add slot before it,
+	/// so the add slot stays last.
 	/// </summary>
 	public void AddDungLevel() {
 		Variables vars = Saver.Instance.vars;
 		InfoDungLevel new_level = new InfoDungLevel();
 		vars.dung_levels.Add(new_level);
 		CreateDungLevelSlot(new_level);
+		slots.Reverse(slots.Count - 2, 2);
+		UpdateMoveTargetsSlots();
 		Saver.Instance.Save();
 	}
 

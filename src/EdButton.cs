@@ -53,13 +53,14 @@ public class EdButton : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Holding longer than one second opens the wiki dialog for this button's object name; this
-	/// repeats every frame while the button stays held.
+	/// Holding longer than one second opens the wiki dialog for this button's object name, once a
+	/// press.
 	/// </summary>
 	private void Update() {
 		if(is_mouse_down) {
 			mouse_down_timer += Time.deltaTime;
 			if(mouse_down_timer > mouse_down_time) {
+				is_mouse_down = false;
 				DialogWiki dlg = DialogManager.Instance.ShowDialog<DialogWiki>("DialogWiki");
 				if(dlg!=null) {
 					dlg.unlock_all_objects = true;

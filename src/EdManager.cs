@@ -63,8 +63,7 @@ public class EdManager : ButtonListener {
     EdObject mouse_down_ed_obj = null;
 
     /// <summary>
-    /// Stays null until LoadLevel succeeds, and SaveLevel writes into it, so saving with no loaded
-    /// level throws.
+    /// Stays null until LoadLevel succeeds; SaveLevel writes into it only when one is loaded.
     /// </summary>
     private InfoDungLevel dung_level = null;
 
@@ -396,12 +395,11 @@ public class EdManager : ButtonListener {
         while (true) {
             timer += Time.deltaTime;
             float t = timer / time;
-            // Easing gets the raw t, which can exceed 1 on the last frame; only the loop exit uses
-            // the clamped value.
-            float easing = Easing.EaseOutExpo(t, 0.0f, 1.0f, 1.0f);
+            // t is clamped to 1 before easing, so the last frame lands on the finish exactly.
             if (t > 1.0f) {
                 t = 1.0f;
             }
+            float easing = Easing.EaseOutExpo(t, 0.0f, 1.0f, 1.0f);
             Vector3 pos = start + (finish - start) * easing;
             pos.z = MainCamera.Instance.transform.position.z;
             MainCamera.Instance.transform.position = pos;
@@ -474,7 +472,9 @@ public class EdManager : ButtonListener {
                 }
             }
         }
-        dung_level.objects = lvl;
+        if (dung_level != null) {
+            dung_level.objects = lvl;
+        }
 
         Saver.Instance.Save();
         txt_log.text = lvl;
@@ -635,7 +635,9 @@ public class EdManager : ButtonListener {
         RandGenMap map = new RandGenMap(6, 6);
         InfoLevel level = map.GetEdWallLevel();
         foreach (InfoObject obj in level.objects) {
-            CreateEdObject(obj.object_name, obj.object_position_x, obj.object_position_y);
+            if (IsCanPosition(obj.object_name, obj.object_position_x, obj.object_position_y)) {
+                CreateEdObject(obj.object_name, obj.object_position_x, obj.object_position_y);
+            }
         }
     }
 

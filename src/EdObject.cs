@@ -55,9 +55,9 @@ public class EdObject : MonoBehaviour {
     /// </summary>
     private void OnMouseUp() {
         if (!is_showing) {
+            is_mouse_down = false;
             if (!is_scaling) {
                 StartCoroutine(SetScale(1.0f));
-                is_mouse_down = false;
             } else {
                 need_back_scale = true;
             }

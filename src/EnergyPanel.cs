@@ -47,15 +47,15 @@ public class EnergyPanel : ButtonListener
     {
         Variables vars = Saver.Instance.vars;
         // Only lives up to the current energy are lit. The popup here plays for lit lives whose
-        // one-based number is above add_energy. Example: energy going from 3 to 5 gives add_energy
-        // 2, so lives 3 to 5 pulse.
+        // one-based number is above the energy before the gain. Example: energy going from 3 to 5
+        // gives add_energy 2, so lives 4 and 5 pulse.
         for (int i = 0; i < lifes.Count && i < fx_popups.Count; i++) {
             Color color = lifes[i].color;
             if (i + 1 > vars.energy) {
                 color.a = 0.2f;
             } else {
                 color.a = 1.0f;
-                if (i + 1 > add_energy) {
+                if (add_energy > 0 && add_energy <= vars.energy && i + 1 > vars.energy - add_energy) {
                     fx_popups[i].Play();
                 }
             }

@@ -121,8 +121,7 @@ public class ExpPanel : MonoBehaviour
     // Обновить спрайт для плавного добавления опыта
     void UpdateAddingExp()
     {
-        // Update calls both this method and UpdateAddExpTxt, which each subtract deltaTime, so the
-        // delay runs out at about twice real speed.
+        // Update calls both this method and UpdateAddExpTxt; only this one counts the delay down.
         if (adding_delay > 0) {
             adding_delay -= Time.deltaTime;
             return;
@@ -165,7 +164,6 @@ public class ExpPanel : MonoBehaviour
     void UpdateAddExpTxt()
     {
         if (adding_delay > 0) {
-            adding_delay -= Time.deltaTime;
             return;
         }
     }

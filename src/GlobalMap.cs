@@ -469,10 +469,14 @@ public class GlobalMap : ButtonListener {
 		
 		int level_num2 = level_completed_num+1;
 		
-		// The next room gets the unlock animation 1.5 seconds later only if it has no stars yet;
-		// the map scrolls to it in either case while it is playable.
+		// Clicks come back on the completed room after the unlock, or at the same time when no
+		// room unlocks.
+		Invoke("UnlockLevelCompleted", 2.5f);
+		
+		// The next room gets the unlock animation 1.5 seconds later only if it is in the saved
+		// star list and has no stars yet; the map scrolls to it in either case while it is playable.
 		if (Level.IsCanPlayLevelAtExpLevel(level_num2) && level_num2 < rooms.Count) {
-			if (Saver.Instance.vars.levels_stars[level_num2] <= 0) {
+			if (level_num2 < Saver.Instance.vars.levels_stars.Count && Saver.Instance.vars.levels_stars[level_num2] <= 0) {
 				Invoke("ShowUnlockCurrentLevel", 1.5f);
 			}
 			float new_value = GetLevelRoomYByNum(level_completed_num+1)+70;
@@ -500,8 +504,6 @@ public class GlobalMap : ButtonListener {
 		room.SetUnlockedCurrentLevel();
 		SoundManager.Instance.PlaySound("Door");
 		SoundManager.Instance.PlaySound("Beads");
-		
-		Invoke("UnlockLevelCompleted", 1);
 		
 		// After two seconds, ShowDialogStartLevel may offer the level that the Play button would
 		// start.
@@ -682,6 +684,7 @@ public class GlobalMap : ButtonListener {
 			if (tut_timer >= 1.0f) {
 				ShowDialogTutotialHelp(show_tutor_type);
 				show_tutor_type = string.Empty;
+				tut_timer = 0;
 			}
 		}
 		

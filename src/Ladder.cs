@@ -84,7 +84,10 @@ public class Ladder : LevelObject
 		if(steps_left >= 0)
 		{
 			txt_steps_left.text = steps_left.ToString();
-			StartCoroutine(PopupStepsText());
+			if(!is_popuping_step_text)
+			{
+				StartCoroutine(PopupStepsText());
+			}
 		}
 	}
 

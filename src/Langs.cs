@@ -46,6 +46,7 @@ public class Langs
 			}
 			StreamReader stream_reader = File.OpenText(path);
 			txt = stream_reader.ReadToEnd();
+			stream_reader.Close();
 		}
 		else
 		{

@@ -698,26 +698,24 @@ public class LevelObject : MonoBehaviour
 			}
 			break;
 		case "Wall":
-			Delete();
 			if (Hud.Instance.FindItem("bonus_fire_hammer"))
 			{
 				ShowFxBrokenWall ();
-				Destroy(gameObject);
+				Delete();
 			}
 			break;
 		case "BrokenWall":
-			Delete ();
 			// The plain hammer is used up; the fire-hammer bonus is kept.
 			if (Hud.Instance.FindItem(Item_Hammer))
 			{
 				Hud.Instance.RemoveItemByName(Item_Hammer, true);
 				ShowFxBrokenWall ();
-				Destroy(gameObject);
+				Delete ();
 			}
 			else if (Hud.Instance.FindItem("bonus_fire_hammer"))
 			{
 				ShowFxBrokenWall ();
-				Destroy(gameObject);
+				Delete ();
 			}
 			break;
 		case "Door":

@@ -37,16 +37,16 @@ public class LoadingLevel : MonoBehaviour {
 			delay -= Time.deltaTime;
 		} else {
 			if (!loading && Saver.Instance.is_loaded) {
+			if (scene_for_load == string.Empty) {
+				scene_for_load = "GlobalMap";
+			}
 			if (scene_for_load == "GlobalMap"
 				&& Saver.Instance.vars.showed_comics == false)
 			{
 				ComicsManager.is_intro = true;
 				ComicsManager.is_outro = false;
 				scene_for_load = "Comics";
-			}else 
-				if (scene_for_load == string.Empty) {
-					scene_for_load = "GlobalMap";
-				}
+			}
 			// Set before LoadScene so the frames that still run before the new scene takes over do
 			// not request the load again.
 			loading = true;

@@ -39,7 +39,7 @@ public class MarketSlot : ButtonListener
         // charged twice.
         if (item_id.IndexOf("bonus") >= 0)
         {
-            if (Saver.Instance.vars.diamonds >= price && Hud.Items.Count < 3)
+            if (Saver.Instance.vars.diamonds >= price && (!Hud.Instance || Hud.Items.Count < 3))
             {
                 vars.diamonds -= price;
                 if (Hud.Instance)
@@ -52,9 +52,8 @@ public class MarketSlot : ButtonListener
 
         if (item_id.IndexOf("bag_item") >= 0)
         {
-            // This also requires fewer than 3 HUD items, and the bag must have room for one more
-            // entry.
-            if (vars.diamonds >= price && Hud.Items.Count < 3 && 
+            // The bag must have room for one more entry; HUD items take no bag room.
+            if (vars.diamonds >= price &&
                 vars.bag_items.Count + 1 <= DialogHero.max_slot_count)
             {
                 vars.diamonds -= price;

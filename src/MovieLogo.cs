@@ -17,6 +17,7 @@ public class MovieLogo : MonoBehaviour {
         audio = GetComponent<AudioSource>();
         audio.clip = movie.audioClip;
         movie.Play();
+        audio.Play();
 	}
 
     void Update()

@@ -130,6 +130,7 @@ public class MyApplovin : MonoBehaviour {
         }
         else if (ev.Contains("HIDDENREWARDED"))
         {
+            mVideoReady = false;
             AppLovin.LoadRewardedInterstitial();
 
             Debug.Log("!!!Applovin: HIDDENREWARDED");

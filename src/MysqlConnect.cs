@@ -3,6 +3,7 @@
  * on a press posts the three values as form fields to a fixed address, logging the response text
  * or "Error".
  */
+using System.Collections;
 using UnityEngine;
 
 public class MysqlConnect : MonoBehaviour {
@@ -12,7 +13,7 @@ public class MysqlConnect : MonoBehaviour {
 	
 	private string url = "https://www.sample.example/api/connect.php";
 
-	private void Connect()
+	private IEnumerator Connect()
 	{
 		WWWForm form = new WWWForm();
 		form.AddField("username", username);
@@ -20,10 +21,11 @@ public class MysqlConnect : MonoBehaviour {
 		form.AddField("email", email);
 		
 		WWW w = new WWW(url, form);
+		yield return w;
 		
-		if(w.isDone){
+		if(w.error == null){
 			Debug.Log(w.text);
-		}else if(w.error != null){
+		}else{
 			Debug.Log("Error");
 		}
 	}
@@ -67,7 +69,7 @@ public class MysqlConnect : MonoBehaviour {
 					20), 
 				"Connect"))
 		{
-			Connect();
+			StartCoroutine(Connect());
 		}
 	}
 }

@@ -139,13 +139,6 @@ public class PathfindingCell
 						c.distance = current.distance + new_distance;
 						c.last_cell = current;
 
-						// The outer loop ends as soon as finish first gets a distance, not when
-						// finish is taken from the queue.
-						if (c == finish)
-						{
-							is_founded = true;
-						}
-
 						q.Add(c);
 					}
 				}
@@ -153,6 +146,11 @@ public class PathfindingCell
 
 			q.Remove(current);
 			current.visited = true;
+			// The outer loop ends when finish is taken from the queue, with its shortest distance.
+			if (current == finish)
+			{
+				is_founded = true;
+			}
 			// Expansions are capped at 1000. If finish has not been reached by then, its distance
 			// stays 30000 and null is returned.
 			if ((++desp) > 1000)
@@ -172,7 +170,8 @@ public class PathfindingCell
 		{
 			PathCell lc = finish.last_cell;
 			
-			if (lc == start)
+			// start equal to finish has no link back, and its path is the one cell.
+			if (lc == start || lc == null)
 				break;
 			
 			finish = lc;

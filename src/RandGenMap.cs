@@ -89,14 +89,15 @@ public class RandGenMap {
 		info_level = new InfoLevel();	
 		InitMap();
 		
-		SetObject(LevelObject.Other_Ladder);
-		SetObject(LevelObject.Other_Hero);
-		
 		SetAngles(10);
 		SetWalls(100);
 		for(int i = 0; i < 20; i++){
 			RemoveRects();
 		}
+		
+		// Placed after the walls, since SetWalls frees every cell marked before it.
+		SetObject(LevelObject.Other_Ladder);
+		SetObject(LevelObject.Other_Hero);
 
 		// Zero to two spike objects; the monster and item counts below are 1 or 2, each drawn from
 		// its list with repeats allowed.
@@ -283,15 +284,15 @@ public class RandGenMap {
 	}
 															 
 	private void RemoveRects(){
-		// Each entry is the top-left corner of a 2×2 block with no wall, found with x outermost,
-		// so the first has the smallest x, then y.
+		// Each entry is the top-left corner of a 2×2 block with no wall.
 		List<Vector2> list = FindRects();
 		if(list.Count <= 0){
 			return;
 		}
 		
-		// put a wall into a random cell of the first free rect
-		Vector2 pos = list[0];
+		// put a wall into a random cell of a random free rect, so a rect that can take none does
+		// not stop the passes
+		Vector2 pos = list[Random.Range (0, list.Count)];
 		List<Vector2> pos_list = new List<Vector2>();
 		pos_list.Add (new Vector2 (pos.x, pos.y));
 		pos_list.Add (new Vector2 (pos.x + 1, pos.y));

@@ -100,7 +100,9 @@ public class ResManager : MonoBehaviour
 	
 	void Update ()
     {
-        // Keyboard shortcuts L and D add or remove an icon in any build.
+        // Keyboard shortcuts L and D add or remove an icon, in test mode only.
+        if (!GlobalGame.is_test)
+            return;
         if (Input.GetKeyDown(KeyCode.L))
         {
             CreateRes();

@@ -85,7 +85,7 @@ public class ScrollManager : MonoBehaviour
         Vector3 dif = mouse_pos - start_scroll;
         dif.z = 0;
         // если прошло токо 10 пикселов, то мы ещё не считаемся, что скроллим
-        if (dif.sqrMagnitude > 100)
+        if (is_press && dif.sqrMagnitude > 100)
         {
             is_scrolling = true;
         }

@@ -32,7 +32,7 @@ public class SocialStuff {
         Debug.Log("!!!SocialStuff: Init");
 
             // After sign-in succeeds, each quest that is already complete is reported as full
-            // progress (1). This brings the platform in line with saved progress.
+            // progress (100 percent). This brings the platform in line with saved progress.
             Social.localUser.Authenticate( ( bool authenticated ) =>
             {
                 if (authenticated && Social.localUser.authenticated) 
@@ -42,7 +42,7 @@ public class SocialStuff {
                         var v = Saver.Instance.vars;
                         bool check = v.QuestCheck(i);
                         if (check)// условие включения выполнения
-                            ReportAchievement(i, 1);
+                            ReportAchievement(i, 100);
                     }
                 }
             });

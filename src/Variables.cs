@@ -275,8 +275,8 @@ public class Variables
 	}
 
 	/// <summary>
-	/// Seconds since the start of the month, counting from day 1. For example, day 3 at 10:00:05
-	/// gives 5 + 0 + 36000 + 259200 = 295205.
+	/// Seconds since 1 January 2000, so time away is right across months. For example, 3 January
+	/// 2000 at 10:00:05 gives 5 + 0 + 36000 + 172800 = 208805.
 	/// </summary>
 	public static int GetCurrentTime()
 	{
@@ -284,7 +284,7 @@ public class Variables
 		int sec = dt.Second;
 		int min = dt.Minute;
 		int hour = dt.Hour;
-		int day = dt.Day;
+		int day = (dt.Date - new DateTime(2000, 1, 1)).Days;
 		return sec + min * 60 + hour * 60 * 60 + day * 60 * 60 * 24;
 	}
 
@@ -443,8 +443,8 @@ public class Variables
 			second_delay_add_energy -= Time.deltaTime;
 			if (second_delay_add_energy < 0.0f)
 			{
-				ChangeEnergy(1);
 				second_delay_add_energy = 900.0f;
+				ChangeEnergy(1);
 
 				if (EnergyPanel.Instance)
 				{

@@ -55,6 +55,7 @@ public class XmlSaver
 			
 			StreamReader sr = File.OpenText (GetPath ());
 			xml_text = sr.ReadToEnd ();
+			sr.Close ();
 		}
 		else
 		{

@@ -1,6 +1,7 @@
 // Stand-ins for Unity's WWW, WWWForm, GUI (immediate-mode text fields and buttons that the host
 // fills and presses) and MovieTexture.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
 using UnityEngine.StandIn;
@@ -17,8 +18,11 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The request completes inside the constructor; yielding it resumes next frame.</summary>
-	public class WWW
+	/// <summary>
+	/// The request is made inside the constructor, but as in Unity it is done (isDone, text, error)
+	/// only from the next frame on; a coroutine yielding it waits until then.
+	/// </summary>
+	public class WWW : IEnumerator
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		/// <summary>
@@ -36,9 +40,15 @@ namespace UnityEngine
 			}
 		}
 
-		public string text = string.Empty;
-		public string error;
-		public bool isDone;
+		string m_text = string.Empty, m_error;
+		readonly int frame = Host.frame_count;
+
+		public bool isDone { get { return Host.frame_count > frame; } }
+		public string text { get { return isDone ? m_text : string.Empty; } }
+		public string error { get { return isDone ? m_error : null; } }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return !isDone; }
+		public void Reset() { }
 
 		public WWW(string url) : this(url, null)
 		{
@@ -53,14 +63,13 @@ namespace UnityEngine
 				HttpResponseMessage r = form == null
 					? client.GetAsync(uri).Result
 					: client.PostAsync(uri, new FormUrlEncodedContent(form.fields)).Result;
-				text = r.Content.ReadAsStringAsync().Result;
-				if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
+				m_text = r.Content.ReadAsStringAsync().Result;
+				if (!r.IsSuccessStatusCode) m_error = (int)r.StatusCode + " " + r.ReasonPhrase;
 			}
 			catch (Exception e)
 			{
-				error = (e.InnerException ?? e).Message;
+				m_error = (e.InnerException ?? e).Message;
 			}
-			isDone = true;
 		}
 	}
 

@@ -93,6 +93,15 @@ public class EditorTests
 	}
 
 	[Fact]
+	public void OpenedWithoutACustomLevelTheEditorStillPlacesObjects()
+	{
+		using Session s = new Session().Start("EdManager");
+		s.Run("wait 0.5");
+		Place(s, "Hero 0 0;Skeleton 1 1");
+		Assert.Equal(("Hero 0 0;Skeleton 1 1", 0), (Layout(), Host.exceptions));
+	}
+
+	[Fact]
 	public void ALostEditorPlayRestartsTheLevel()
 	{
 		using Session s = Editor();

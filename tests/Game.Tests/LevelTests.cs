@@ -181,6 +181,14 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void OutsideTestModeTheKeysLAndDLeaveTheHudsIcons()
+	{
+		using Session s = Play(0);
+		string lifes = s.Run("show res_lifes");
+		Assert.Equal(lifes, s.Run("key L", "key D", "key D", "wait 0.5", "show res_lifes"));
+	}
+
+	[Fact]
 	public void EachStepCostsOneAndStarsDropAfterMinStepsPlusOneAndPlusSixThenTheLadderShuts()
 	{
 		using Session s = Play(0);

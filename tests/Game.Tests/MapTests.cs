@@ -94,6 +94,26 @@ public class MapTests
 		Assert.Equal(4, GlobalGame.play_level_num);
 	}
 
+	[Theory]
+	// levels starred, stars each, saved star entries, completed level: the last room, a save with
+	// fewer star entries than rooms, a next level in a closed pack
+	[InlineData(26, 3, 26, 25)]
+	[InlineData(5, 3, 5, 4)]
+	[InlineData(22, 1, 26, 21)]
+	public void WhereNoRoomUnlocksAfterAWinTheCompletedRoomStillTurnsClickable(int levels, int stars, int entries, int completed)
+	{
+		using Session s = Map(v =>
+		{
+			Stars(v, levels, stars);
+			v.levels_stars.RemoveRange(entries, v.levels_stars.Count - entries);
+			v.levels_exps.RemoveRange(entries, v.levels_exps.Count - entries);
+		});
+		GlobalMap.level_completed_num = completed;
+		s.Run("wait 3.5");
+		Assert.Equal((-1, 0), (GlobalMap.level_completed_num, Host.exceptions));
+		Assert.EndsWith("LevelPC\n", s.Run("click LevelRoom(Clone)#" + completed, "wait 3", "scene"));
+	}
+
 	[Fact]
 	public void TheMapMusicResumesWhereItWasWhenTheMapComesBack()
 	{

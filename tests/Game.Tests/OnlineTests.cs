@@ -18,9 +18,11 @@ public class OnlineTests
 		Environment.SetEnvironmentVariable("WWW_HOSTS", "game-server.example=" + url + " www.sample.example=" + url);
 		using Session s = new Session();
 		s.Start("Account");
-		Assert.Equal("refused: the username is empty\n", s.Run("type 1 pw", "type 2 a@b.org", "press Connect"));
-		for (int i = 1; i <= 5; i++) Assert.Equal("id=" + i + "\n", s.Run("type 0 player" + i, "type 2 p" + i + "@b.org", "press Connect"));
-		Assert.Contains("refused: wrong password for player2", s.Run("type 0 player2", "type 1 no", "press Connect"));
+		// The answer comes a frame after the press, as the request completes.
+		Assert.Equal("", s.Run("type 1 pw", "type 2 a@b.org", "press Connect"));
+		Assert.Equal("Error\n", s.Run("wait 0.1"));
+		for (int i = 1; i <= 5; i++) Assert.Equal("id=" + i + "\n", s.Run("type 0 player" + i, "type 2 p" + i + "@b.org", "press Connect", "wait 0.1"));
+		Assert.Equal("Error\n", s.Run("type 0 player2", "type 1 no", "press Connect", "wait 0.1"));
 		s.Start("Server");
 		Assert.Contains("txt_log (0, 0) text=\"player 5: player5, p5@b.org\"", s.Run("wait 0.1", "show"));
 		Environment.SetEnvironmentVariable("WWW_HOSTS", null);
@@ -41,7 +43,7 @@ public class OnlineTests
 		SocialStuff.Init();
 		SocialStuff.ReportScore(42);
 		StatisticManager.BuyBonus("bonus_extra_key");
-		Assert.Contains("[social] signed in\n[social] achievement quest_to_kill_10_monsters 1\nreport achivement ok!\n[social] score XXXX 42\nreport score ok!\n[analytics] event_buy_bonus bonus=bonus_extra_key\n", s.Log);
+		Assert.Contains("[social] signed in\n[social] achievement quest_to_kill_10_monsters 100\nreport achivement ok!\n[social] score XXXX 42\nreport score ok!\n[analytics] event_buy_bonus bonus=bonus_extra_key\n", s.Log);
 		Environment.SetEnvironmentVariable("STEAM_LANGUAGE", null);
 	}
 
@@ -95,6 +97,7 @@ public class OnlineTests
 		using Session s = new Session();
 		s.Start("Intro");
 		Assert.Contains("DarkScreen (0, 0) alpha=0.00", s.Run("wait 1", "show"));
+		Assert.Contains("[sound] movie_logo\n", s.Log);
 		Assert.Equal("[movie] movie_logo paused\n[movie] movie_logo plays\n", s.Run("key Space", "key Space"));
 		Assert.Matches("DarkScreen .* alpha=0.[1-9]", s.Run("wait 2.2", "show DarkScreen"));
 		Assert.Contains("Scene 'MainMenu' couldn't be loaded", s.Run("wait 1"));

@@ -115,4 +115,13 @@ public class QuestTests
 		s.Start("GlobalMap");
 		Assert.Equal((after >= 0 ? today : today - days, after >= 0 ? after : combo), (Saver.Instance.vars.reward_last_day, Saver.Instance.vars.reward_days_combo));
 	}
+
+	[Fact]
+	public void TestModesTabShowsTheDailyRewardForASavedComboPastItsFloors()
+	{
+		using Session s = MapTests.Map(v => v.reward_days_combo = 7);
+		XmlSaver.instance.is_test = true;
+		Assert.Contains("floor_4", s.Run("wait 0.5", "key Tab", "wait 1", "show DialogDailyReward"));
+		Assert.Equal(0, Host.exceptions);
+	}
 }

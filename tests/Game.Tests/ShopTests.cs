@@ -78,6 +78,19 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AfterALevelLeftWithThreeInventoryItemsTheMapShopStillSellsGoodsAndBonuses()
+	{
+		using Session s = LevelTests.Layout("Key 0 1;Hammer 1 1;Torchlight 2 1");
+		s.Run("click floor_0_1", "wait 1", "click floor_1_1", "wait 1", "click floor_2_1", "wait 1");
+		Variables v = Saver.Instance.vars;
+		(v.showed_comics, v.have_shop, v.have_bonus_extra_key, v.diamonds) = (true, true, true, 5);
+		GlobalGame.use_food = true;
+		s.Run("key Escape", "wait 0.5", "click btn_quit", "wait 5", "click DialogLogo(Clone)", "wait 2");
+		s.Run("click btn_shop", "wait 1", "click btn_buy#0", "click btn_buy#3");
+		Assert.Equal(new[] { "bag_item_food_1", "bonus_extra_key" }, Saver.Instance.vars.bag_items);
+	}
+
+	[Fact]
 	public void TheEnergyShopBuysEnergyThenWithoutDiamondsOpensTheDiamondShopWhereRubiesAreSold()
 	{
 		using Session s = Bag(1, 3);

@@ -42,6 +42,16 @@ public class StartTests
 	}
 
 	[Fact]
+	public void LoadingWithNoTargetOpensTheComicsUntilTheyAreSeen()
+	{
+		using Session s = new Session();
+		s.Start().Run("wait 0.5");
+		s.Quit();
+		s.Start("LoadingLevel");
+		Assert.EndsWith("Comics\n", s.Run("wait 2", "scene"));
+	}
+
+	[Fact]
 	public void TheOutroPlaysTheFourthSceneAndCannotBeSkipped()
 	{
 		using Session s = new Session();
