@@ -20,8 +20,7 @@ public class Anim : MonoBehaviour {
         sprite = gameObject.GetComponent<tk2dSprite>();
         // Frame names take a 4-digit suffix starting at 1, for example "walk" gives "walk0001".
         for (int i = 1; i <= frame_count; i++) {
-            string _frame = frame_name + string.Format("{0:0000}", i);
-            frames.Add(_frame);
+            frames.Add(frame_name + string.Format("{0:0000}", i));
         }
         // Random.Range with ints excludes the upper bound, so frame frame_count - 1 (the last
         // sprite) is never the starting frame.

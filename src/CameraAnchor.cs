@@ -43,8 +43,7 @@ public class CameraAnchor : MonoBehaviour
 		// The screen point has z = 0, so the result is only right for an orthographic Camera.main.
 		// The object's own depth is kept.
 		p = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * p.x, Screen.height * p.y));
-		Vector3 local_p = transform.position;
-		p.z = local_p.z;
+		p.z = transform.position.z;
 		transform.position = p;
 	}
 	

@@ -9,8 +9,6 @@ public class Cross : LevelObject
 	public override void Init()
 	{
 		base.Init();
-		Vector3 pos = transform.position;
-		pos.z = GetPositionZ();
 		finish = sprite.transform.localPosition;
 		// The sprite starts 40 units above its resting local position and eases down to it.
 		start = finish + new Vector3(0, 40);

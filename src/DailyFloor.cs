@@ -39,14 +39,14 @@ public class DailyFloor : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            Vector3 temp = new Vector3();
+            Vector3 spawn_pos = new Vector3();
 
             float posX = step * i - (count * step) / 2 + (step / 2);
             float posY = 0;
-            temp.x = posX;
-            temp.y = posY;
+            spawn_pos.x = posX;
+            spawn_pos.y = posY;
 
-            GameObject go = Instantiate(pref_daily_reward, temp, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(pref_daily_reward, spawn_pos, Quaternion.identity) as GameObject;
 
             DailyReward dr = null;
             if (go)
@@ -119,12 +119,12 @@ public class DailyFloor : MonoBehaviour
             return;
 
         fade_timer += Time.deltaTime;
-        float alpha = fade_timer / fade_time;
+        float t = fade_timer / fade_time;
 
-        if (alpha > 1f)
-            alpha = 1f;
+        if (t > 1f)
+            t = 1f;
 
-        if (alpha >= 1f)
+        if (t >= 1f)
         {
             fade_time = 0;
         }
@@ -136,19 +136,19 @@ public class DailyFloor : MonoBehaviour
             return;
 
         txt_timer += Time.deltaTime;
-        float alpha = txt_timer / txt_time;
+        float t = txt_timer / txt_time;
 
-        if (alpha > 1f)
-            alpha = 1f;
+        if (t > 1f)
+            t = 1f;
 
         // Linear lerp of the text alpha from txt_start to txt_finish over txt_time seconds.
-        float cur_alpha = txt_start + (txt_finish - txt_start) * alpha;
+        float cur_alpha = txt_start + (txt_finish - txt_start) * t;
 
-        Color temp_fade = txt_days.color;
-        temp_fade.a = cur_alpha;
-        txt_days.color = temp_fade;
+        Color txt_color = txt_days.color;
+        txt_color.a = cur_alpha;
+        txt_days.color = txt_color;
 
-        if (alpha >= 1f)
+        if (t >= 1f)
         {
             txt_time = 0;
         }

@@ -126,14 +126,14 @@ public class DecorManager : MonoBehaviour {
 			new_go.transform.localScale = Vector3.one * 1.18f;
 
 			Transform child = new_go.transform.FindChild("sprite");
-			tk2dSprite tk2d_go = null;
+			tk2dSprite child_sprite = null;
 			if(child) {
-				tk2d_go = child.GetComponent<tk2dSprite>();
-				Color color = tk2d_go.color;
+				child_sprite = child.GetComponent<tk2dSprite>();
+				Color color = child_sprite.color;
 				color.r = darkness;
 				color.g = darkness;
 				color.b = darkness;
-				tk2d_go.color = color;
+				child_sprite.color = color;
 			}
 
 			decors.Add(new_go);

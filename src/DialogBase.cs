@@ -133,15 +133,15 @@ public class DialogBase : ButtonListener
     {
         if (show)
         {
-            float new_a = Easing.EaseOutBack(alpha, 0.5f, 0.5f, 1, 1);
-            transform.localScale = Vector3.one * new_a;
+            float scale = Easing.EaseOutBack(alpha, 0.5f, 0.5f, 1, 1);
+            transform.localScale = Vector3.one * scale;
         }
         else
         {
             if (hide)
             {
-                float new_a = Easing.EaseOutBack(alpha, 0.5f, 0.5f, 1, 1);
-                transform.localScale = Vector3.one * new_a;
+                float scale = Easing.EaseOutBack(alpha, 0.5f, 0.5f, 1, 1);
+                transform.localScale = Vector3.one * scale;
             }
         }
     }

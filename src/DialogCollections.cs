@@ -73,17 +73,17 @@ public class DialogCollections : DialogBase
     }
 
     /// <summary>
-    /// Keeps exactly max_ccount collections: makes slots only for collections that have none, then
+    /// Keeps exactly max_collections collections: makes slots only for collections that have none, then
     /// tops the list back up to four.
     /// </summary>
     private void CreateSlotCollections()
     {
-        int max_ccount = 4;
+        int max_collections = 4;
         Variables v = Saver.Instance.vars;
 
         if (v.collections.Count <= 0)
         {
-            for (int i = 0; i < max_ccount; i++)
+            for (int i = 0; i < max_collections; i++)
             {
                 AddCollection();
             }
@@ -102,7 +102,7 @@ public class DialogCollections : DialogBase
 
         // Above zero only after a collection has been removed, e.g. one deleted leaves 3, so one
         // new one is added.
-        int new_coll_count = max_ccount - v.collections.Count;
+        int new_coll_count = max_collections - v.collections.Count;
 
         for (int i = 0; i < new_coll_count; i++)
         {
@@ -123,8 +123,7 @@ public class DialogCollections : DialogBase
         for (int i = 0; i < slots.Count; i++)
         {
             SlotCollection slot = slots[i];
-            Vector3 f = new Vector3(0, 135f + (i * -slot_h), 0);
-            slot.SetMoveTarget(f);
+            slot.SetMoveTarget(new Vector3(0, 135f + (i * -slot_h), 0));
         }
     }
 
@@ -199,11 +198,11 @@ public class DialogCollections : DialogBase
     /// </summary>
     public static InfoCollection CreateCollection()
     {
-        int level = Saver.Instance.vars.collection_num;
+        int collection_num = Saver.Instance.vars.collection_num;
 
         InfoCollection ic = new InfoCollection();
 
-        if (level <= 0)
+        if (collection_num <= 0)
         {
             ic.prices_ids.Add("jewel_1");
             ic.prices_counts.Add(1);
@@ -212,8 +211,8 @@ public class DialogCollections : DialogBase
             return ic;
         }
 
-        // Exclusive upper end, so random is level-3..level-1, raised to at least 1.
-        int random = Random.Range(level - 3, level);
+        // Exclusive upper end, so random is collection_num-3..collection_num-1, raised to at least 1.
+        int random = Random.Range(collection_num - 3, collection_num);
 
         int step = 10;
         if (random < 1)

@@ -70,10 +70,10 @@ public class DialogItemInfo : DialogBase
                         {
                             // The rest is split into as many food_2 (worth 3) as fit, and the
                             // remainder goes back as food_1.
-                            int col_food_2 = rest / 3;
-                            int col_food_1 = rest - col_food_2 * 3;
-                            if (col_food_2 > 0) Saver.Instance.vars.ChangeBagItem("bag_item_food_2", col_food_2);
-                            if (col_food_1 > 0) Saver.Instance.vars.ChangeBagItem("bag_item_food_1", col_food_1);
+                            int count_food_2 = rest / 3;
+                            int count_food_1 = rest - count_food_2 * 3;
+                            if (count_food_2 > 0) Saver.Instance.vars.ChangeBagItem("bag_item_food_2", count_food_2);
+                            if (count_food_1 > 0) Saver.Instance.vars.ChangeBagItem("bag_item_food_1", count_food_1);
                         }
 
                         // Slots are rebuilt after the refund because the item counts changed

@@ -20,7 +20,7 @@ public class DialogLevelCompleted : DialogBase
 
     private int old_stars;
     private int stars;
-    private float for_add;
+    private float add_exp;
     private float glow_timer = 0;
     private bool need_open_chest = false;
     private bool chest_is_opened = false;
@@ -53,16 +53,16 @@ public class DialogLevelCompleted : DialogBase
         // Experience starts adding after the star effects finish, 0.4 s per star plus 1 s, e.g.
         // 2.2 s for three stars.
         exp_panel.adding_delay = 0.4f * stars + 1.0f;
-        exp_panel.StartAddingExp(for_add);
+        exp_panel.StartAddingExp(add_exp);
 
-        int num = 0;
+        int new_stars = 0;
         for (int inx = 0; inx < fx_get_stars.Count; inx ++)
         {
             // Only newly earned stars animate, 0.3 s apart. Stars already held were shown
             // instantly in Set, and stars not earned stay hidden.
             if (inx+1 > old_stars && inx < stars){
-                fx_get_stars[inx].Show(num * 0.3f);
-                num ++;
+                fx_get_stars[inx].Show(new_stars * 0.3f);
+                new_stars ++;
             }
         }
 
@@ -99,9 +99,9 @@ public class DialogLevelCompleted : DialogBase
             fx_get_stars[inx].ShowFast();
         }
 
-        for_add = _add_exp;
+        add_exp = _add_exp;
 
-        txt_add_exp.text = "+" + for_add.ToString();
+        txt_add_exp.text = "+" + add_exp.ToString();
 
         exp_panel.Set(_exp, _exp_level);
     }

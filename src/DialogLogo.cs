@@ -70,11 +70,11 @@ public class DialogLogo : MonoBehaviour
 		if(show)
 		{
 			// The slide takes 2 seconds no matter what the time field holds.
-			float tt = Mathf.Min((timer += Time.deltaTime) / 2f, 1f);
+			float t = Mathf.Min((timer += Time.deltaTime) / 2f, 1f);
 
-			logo.transform.localPosition = start + (finish - start) * Easing.EaseOutExpo(tt, 0f, 1f, 1f);
+			logo.transform.localPosition = start + (finish - start) * Easing.EaseOutExpo(t, 0f, 1f, 1f);
 
-			if(tt >= 1f)
+			if(t >= 1f)
 			{
 				show = false;
 			}
@@ -106,10 +106,10 @@ public class DialogLogo : MonoBehaviour
 		// and 1 times show_txt_alpha, with a period of pi seconds.
 		timer += Time.deltaTime;
 
-		float q = Mathf.Sin(timer);
+		float sin = Mathf.Sin(timer);
 
 		c = txt_click_to_start.color;
-		c.a = (q * q * 0.5f + 0.5f) * show_txt_alpha;
+		c.a = (sin * sin * 0.5f + 0.5f) * show_txt_alpha;
 		txt_click_to_start.color = c;
 	}
 	

@@ -81,11 +81,11 @@ public class DialogOptions : DialogBase
 			sound_off.SetActive(!snd_on);
 			Saver.Instance.vars.sound_on = snd_on;
 			break;
-		case "btn_music": bool md_on = Saver.Instance.vars.music_on;
-			md_on = !md_on;
-			SoundManager.Instance.SetMusicOn(md_on);
-			music_off.SetActive(!md_on);
-			Saver.Instance.vars.music_on = md_on;
+		case "btn_music": bool music_on = Saver.Instance.vars.music_on;
+			music_on = !music_on;
+			SoundManager.Instance.SetMusicOn(music_on);
+			music_off.SetActive(!music_on);
+			Saver.Instance.vars.music_on = music_on;
 			break;
 		case "btn_wiki":
 			// All dialogs are destroyed first so the wiki opens alone; when it loads, it starts on
@@ -142,16 +142,16 @@ public class DialogOptions : DialogBase
 			// The toggle does nothing when replay recording is not available.
 			if(GlobalGame.replay_kit_active)
 			{
-				bool rs_on = GlobalGame.replay_kit_on;
-				rs_on = !rs_on;
-				check_replay_kit.SetActive(rs_on);
+				bool replay_on = GlobalGame.replay_kit_on;
+				replay_on = !replay_on;
+				check_replay_kit.SetActive(replay_on);
 
-				if(rs_on)
+				if(replay_on)
 				{
 					fx_check_replay_kit_popup.Play();
 				}
 
-				GlobalGame.replay_kit_on = rs_on;
+				GlobalGame.replay_kit_on = replay_on;
 
 				SetReplayKit(GlobalGame.replay_kit_on);
 			}

@@ -139,10 +139,10 @@ public class DialogSelectTarget : DialogBase
 		switch(item)
 		{
 		case "ScrollMeteorit":
-			List<LevelObject> look = Level.Instance.GetLevelObjects(x, y);
-			for(int i = 0; i < look.Count; i++)
+			List<LevelObject> cell_objs = Level.Instance.GetLevelObjects(x, y);
+			for(int i = 0; i < cell_objs.Count; i++)
 			{
-				LevelObject lo = look[i];
+				LevelObject lo = cell_objs[i];
 				if(lo == null)
 				{
 					continue;

@@ -35,7 +35,7 @@ public class DialogShop : DialogBase {
 		}
 		// Scroll range uses a fixed 70 per slot, not slot_h, so it only matches the layout when
 		// slot_h is 70; 5 goods give max_y 350.
-		scroll_manager.max_y = list.Count*(int)70.0f;
+		scroll_manager.max_y = list.Count*70;
 	}
 	void CreateSlot(string slot_id, Vector3 pos)
 	{

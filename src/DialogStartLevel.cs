@@ -154,8 +154,8 @@ public class DialogStartLevel : DialogBase {
 	}
 	bool FindMonsters()
 	{
-		List<LevelObject> monsters = Level.Instance.GetLevelObjects();
-		foreach(LevelObject obj in monsters)
+		List<LevelObject> objs = Level.Instance.GetLevelObjects();
+		foreach(LevelObject obj in objs)
 		{
 			if(obj.is_monster)
 			{
@@ -189,13 +189,9 @@ public class DialogStartLevel : DialogBase {
 		{
 			for(int j=0; j<lvl.height; j++)
 			{
-				object val = free_places.Get(i,j);
-				if(val != null)
+				if(free_places.Get(i,j))
 				{
-					if((bool)val)
-					{
-						return true;
-					}
+					return true;
 				}
 
 			}

@@ -103,8 +103,8 @@ public class DialogStartLevelOnGlobalMap : DialogBase {
 	}
 	bool FindMonsters()
 	{
-		List<LevelObject> monsters = Level.Instance.GetLevelObjects();
-		foreach(LevelObject obj in monsters)
+		List<LevelObject> objs = Level.Instance.GetLevelObjects();
+		foreach(LevelObject obj in objs)
 		{
 			if(obj.is_monster)
 			{
@@ -133,13 +133,9 @@ public class DialogStartLevelOnGlobalMap : DialogBase {
 		{
 			for(int j=0; j<lvl.height; j++)
 			{
-				object val = free_places.Get(i,j);
-				if(val != null)
+				if(free_places.Get(i,j))
 				{
-					if((bool)val)
-					{
-						return true;
-					}
+					return true;
 				}
 				
 			}

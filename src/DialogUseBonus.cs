@@ -21,7 +21,7 @@ public class DialogUseBonus : DialogBase {
 	/// A negative x means "no target cell"; the flying step is skipped and the effect applies at
 	/// once.
 	/// </summary>
-	private Vector2 action_lvl_pos = Vector3.one * -1.0f;
+	private Vector2 action_lvl_pos = Vector2.one * -1.0f;
 	private LevelObject action_lvl_obj;
 	
 	//----------------------------------------------------------------
@@ -153,8 +153,8 @@ public class DialogUseBonus : DialogBase {
 		switch(action)
 		{
 			case "show_card":
-				float num_x = Easing.EaseOutElastic(pr,0.0f,1.0f,1.0f,1.0f,1.0f);
-				img_card.transform.localScale = Vector3.one * num_x;
+				float scale = Easing.EaseOutElastic(pr,0.0f,1.0f,1.0f,1.0f,1.0f);
+				img_card.transform.localScale = Vector3.one * scale;
 				Color col = Color.white;
 				col.a = pr;
 				txt_desc.color = col;
@@ -278,12 +278,12 @@ public class DialogUseBonus : DialogBase {
 		if(obj_name == "Monster")
 		{
 			list = new List<LevelObject>();
-			List<LevelObject> monsters = Level.Instance.GetLevelObjects();
-			foreach(LevelObject mon in monsters)
+			List<LevelObject> objs = Level.Instance.GetLevelObjects();
+			foreach(LevelObject obj in objs)
 			{
-				if(mon.is_monster)
+				if(obj.is_monster)
 				{
-					list.Add(mon);
+					list.Add(obj);
 				}
 			}
 		}

@@ -22,14 +22,13 @@ public class DiamondsPanel : ButtonListener
         // With neither paid rubies nor the shop unlocked, the add buttons are removed for good.
         // Unlocking the shop later does not bring them back in this scene.
         if (!GlobalGame.buying_rubies && !Saver.Instance.vars.have_shop) {
-            GameObject _go = null;
-            _go = GameObject.Find("btn_add_fon");
-            if (_go) {
-                Destroy(_go);
+            GameObject go = GameObject.Find("btn_add_fon");
+            if (go) {
+                Destroy(go);
             }
-            _go = GameObject.Find("btn_add_rubies");
-            if (_go) {
-                Destroy(_go);
+            go = GameObject.Find("btn_add_rubies");
+            if (go) {
+                Destroy(go);
             }
         }
     }

@@ -309,14 +309,13 @@ public class EdManager : ButtonListener {
             inset.ActivateEdButton(ed_btn);
         }
 
-        // This local shadows the field; the field is reached as this.tool.
-        string tool = string.Empty;
+        string palette_name = string.Empty;
         switch (n) {
             case ("main_home"):
                 SceneManager.LoadScene("DungManager");
                 break;
             case ("main_delete"):
-                if (this.tool != TOOL_DELETE) {
+                if (tool != TOOL_DELETE) {
                     SetTool(TOOL_DELETE);
                 } else {
                     SetTool(TOOL_ARROW);
@@ -344,13 +343,13 @@ public class EdManager : ButtonListener {
         }
 
         if (names.Contains(n)) {
-            tool = n;
+            palette_name = n;
         }
 
         // A palette button arms the create tool with that object name. Pressing the same button
         // again disarms it and returns to the arrow tool.
-        if (tool != string.Empty) {
-            if (tool != tool_value) {
+        if (palette_name != string.Empty) {
+            if (palette_name != tool_value) {
                 SetTool(TOOL_CREATE, n);
             } else {
                 SetTool(TOOL_ARROW);
@@ -526,8 +525,8 @@ public class EdManager : ButtonListener {
                 is_plus = true;
                 ch_name = string.Empty;
             } else if (ch_name.Length >= 2) {
-                string name_tmp = ConvertIdToName(ch_name);
-                if (name_tmp != string.Empty) {
+                string obj_name = ConvertIdToName(ch_name);
+                if (obj_name != string.Empty) {
                     if (!is_plus) {
                         counter++;
                     } else {
@@ -535,7 +534,7 @@ public class EdManager : ButtonListener {
                     }
                     int x = counter % max;
                     int y = counter / max;
-                    level.objects.Add(new InfoObject(name_tmp, x, y));
+                    level.objects.Add(new InfoObject(obj_name, x, y));
                     ch_name = string.Empty;
                 }
             }
@@ -558,9 +557,9 @@ public class EdManager : ButtonListener {
                 }
             }
             if (min != i) {
-                EdObject path = ed_objects[i];
+                EdObject tmp = ed_objects[i];
                 ed_objects[i] = ed_objects[min];
-                ed_objects[min] = path;
+                ed_objects[min] = tmp;
             }
         }
         for (int i = 0; i < ed_objects.Count; i++) {

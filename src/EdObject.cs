@@ -83,8 +83,7 @@ public class EdObject : MonoBehaviour {
         float timer = 0.0f;
         float time = 0.3f;
         is_scaling = true;
-        Vector3 start_scale = transform.localScale;
-        float begin_scale = start_scale.x;
+        float begin_scale = transform.localScale.x;
         while (timer < time) {
             timer += Time.deltaTime;
             float t = Mathf.Min(timer / time, 1.0f);

@@ -70,21 +70,20 @@ public class GenerationLevel {
 	/// </summary>
 	private Vector2 GetRandomFreePlace (int place_type) {
 
-		List<Vector2> free_places = new List<Vector2>();
+		List<Vector2> matching_places = new List<Vector2>();
 
 		for(int i=0;i<map.width;i++){
 			for(int k=0;k<map.height;k++){
 				if(map.Get(i,k)==place_type){
-					free_places.Add(new Vector2(i,k));
+					matching_places.Add(new Vector2(i,k));
 				}
 			}
 		}
 
-		if(free_places.Count>0){
+		if(matching_places.Count>0){
 			// Random.Range with ints excludes the upper bound, so every index up to Count-1 is
 			// valid.
-			Vector2 v = free_places[Random.Range(0,free_places.Count)];
-			return v;
+			return matching_places[Random.Range(0,matching_places.Count)];
 		}else{
 			return Vector2.one*-1;
 		}

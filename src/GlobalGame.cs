@@ -5,7 +5,7 @@ public class GlobalGame {
 	public static bool is_pc = true;
 	
 	//distribution flags
-	public static bool is_kongregate = (false);
+	public static bool is_kongregate = false;
 	/// <summary>
 	/// These are static flags with no synchronisation; they are meant to be set before gameplay
 	/// reads them.
@@ -13,9 +13,9 @@ public class GlobalGame {
 	public static bool is_big_fish_games = false;
 	private static bool _is_test = false;
 	
-	public static bool is_demo = (false);
-	public static bool is_editor = (false);
-	public static bool is_steam = (false);
+	public static bool is_demo = false;
+	public static bool is_editor = false;
+	public static bool is_steam = false;
 	
 	//if mobile version
 	public static bool is_mobile = false;

@@ -145,15 +145,15 @@ public class GlobalMap : ButtonListener {
 			Camera cam = MainCamera.Instance;
 			// Screen points 20 pixels past each side are converted to world x, so the walls sit
 			// just outside the view.
-			Vector3 pos1 = cam.ScreenToWorldPoint(new Vector3(-20, 0));
-			Vector3 pos2 = cam.ScreenToWorldPoint(new Vector3(Screen.width+20, 0));
+			Vector3 left_edge = cam.ScreenToWorldPoint(new Vector3(-20, 0));
+			Vector3 right_edge = cam.ScreenToWorldPoint(new Vector3(Screen.width+20, 0));
 			
 			Vector3 pos = wall_left.transform.position;
-			pos.x = pos1.x;
+			pos.x = left_edge.x;
 			wall_left.transform.position = pos;
 			
 			pos = wall_right.transform.position;
-			pos.x = pos2.x;
+			pos.x = right_edge.x;
 			wall_right.transform.position = pos;
 			
 			scaling_map.transform.localScale = Vector3.one*1.5f;
@@ -189,9 +189,9 @@ public class GlobalMap : ButtonListener {
 		poses.Clear();
 		if (poses.Count <= 0) {
 			for (int i = 0; i < positions.transform.childCount; ++i) {
-				GameObject pos = positions.transform.GetChild(i).gameObject;
-				poses.Add(pos.transform.localPosition);
-				Destroy(pos);
+				GameObject marker = positions.transform.GetChild(i).gameObject;
+				poses.Add(marker.transform.localPosition);
+				Destroy(marker);
 			}
 		}
 
@@ -222,7 +222,7 @@ public class GlobalMap : ButtonListener {
 		// The logo is created only on the first load, and the panels are left hidden; on later
 		// loads they are hidden and shown again at once.
 		if (need_show_logo) {
-			GameObject logo = GameObject.Instantiate(pref_logo, new Vector3(0, 0, -500), Quaternion.identity) as GameObject;
+			GameObject.Instantiate(pref_logo, new Vector3(0, 0, -500), Quaternion.identity);
 			
 			need_show_logo = false;
 			
@@ -348,9 +348,8 @@ public class GlobalMap : ButtonListener {
 		if (rooms.Count <= 0) {
 			int last_playable_level_num = Level.GetLastPlayableLevelNum ();
 			int last_completed_level_num = Level.GetLastCompletedLevelNum ();
-			int first_uncomleted_level_num = Level.GetFirstUncompletedLevelNum ();
 			
-			current_uncompleted_level_num = first_uncomleted_level_num;
+			current_uncompleted_level_num = Level.GetFirstUncompletedLevelNum ();
 			// Example: if the first uncompleted level is 12 and the last playable level is 9, the
 			// current level becomes 9.
 			if (current_uncompleted_level_num > last_playable_level_num) {
@@ -464,10 +463,9 @@ public class GlobalMap : ButtonListener {
 		// Returns when the completed index has no built room.
 		if (level_completed_num >= rooms.Count) return;
 		
-		LevelRoom room1 = rooms[level_completed_num];
-		room1.SetStarsWithEffect(Saver.Instance.vars.levels_stars[level_completed_num]);
+		rooms[level_completed_num].SetStarsWithEffect(Saver.Instance.vars.levels_stars[level_completed_num]);
 		
-		int level_num2 = level_completed_num+1;
+		int next_level_num = level_completed_num+1;
 		
 		// Clicks come back on the completed room after the unlock, or at the same time when no
 		// room unlocks.
@@ -475,8 +473,8 @@ public class GlobalMap : ButtonListener {
 		
 		// The next room gets the unlock animation 1.5 seconds later only if it is in the saved
 		// star list and has no stars yet; the map scrolls to it in either case while it is playable.
-		if (Level.IsCanPlayLevelAtExpLevel(level_num2) && level_num2 < rooms.Count) {
-			if (level_num2 < Saver.Instance.vars.levels_stars.Count && Saver.Instance.vars.levels_stars[level_num2] <= 0) {
+		if (Level.IsCanPlayLevelAtExpLevel(next_level_num) && next_level_num < rooms.Count) {
+			if (next_level_num < Saver.Instance.vars.levels_stars.Count && Saver.Instance.vars.levels_stars[next_level_num] <= 0) {
 				Invoke("ShowUnlockCurrentLevel", 1.5f);
 			}
 			float new_value = GetLevelRoomYByNum(level_completed_num+1)+70;
@@ -735,7 +733,7 @@ public class GlobalMap : ButtonListener {
 	
 	public void OpenTreasuryLevel() {
 		Variables vars = Saver.Instance.vars;
-		List<int> vars_open_levels = new List<int>();
+		List<int> treasury_candidates = new List<int>();
 		List<InfoLevel> levels = StorageLevels.Instance.levels;
 		// Collects levels from index 10 upward that have no level_help text, and stops at the
 		// first level without stars.
@@ -744,15 +742,15 @@ public class GlobalMap : ButtonListener {
 				break;
 			}
 			if (levels[i].level_help == string.Empty) {
-				vars_open_levels.Add(i);
+				treasury_candidates.Add(i);
 			}
 		}
 		
 		int treasury_level_num = -1;
-		if (vars_open_levels.Count > 0) {
+		if (treasury_candidates.Count > 0) {
 			// Random.Range with int arguments excludes the upper bound, so any of the collected
 			// levels can be picked.
-			treasury_level_num = vars_open_levels[UnityEngine.Random.Range(0, vars_open_levels.Count)];
+			treasury_level_num = treasury_candidates[UnityEngine.Random.Range(0, treasury_candidates.Count)];
 		}
 		
 		
@@ -929,8 +927,7 @@ public class GlobalMap : ButtonListener {
 		
 		// Maps the content y to 0..1 between max_y and max_y + min_y. Example: with max_y 0 and
 		// min_y -1000, a y of -500 gives 0.5.
-		float val = (scroll_content.transform.position.y-scroll_manager.max_y)/scroll_manager.min_y;
-		map_scroll_bar.value = val;
+		map_scroll_bar.value = (scroll_content.transform.position.y-scroll_manager.max_y)/scroll_manager.min_y;
 	}
 	
 	public void ChangeMapScrollbar() {

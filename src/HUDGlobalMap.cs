@@ -91,31 +91,31 @@ public class HUDGlobalMap : MonoBehaviour
             // n counts every panel, including locked ones, so the 0.1 s show delay follows child
             // order and leaves gaps where panels stay hidden.
             int n = 0;
-            foreach (MovingPanel _mp in moving_panels) {
-                switch (_mp.name) {
+            foreach (MovingPanel panel in moving_panels) {
+                switch (panel.name) {
                 case "btn_hero":
                     {
                         if (vars.have_inventory) {
-                            _mp.Show(n * 0.1f);
+                            panel.Show(n * 0.1f);
                         }
                     }
                     break;
                 case "btn_shop":
                     {
                         if (vars.have_shop) {
-                            _mp.Show(n * 0.1f);
+                            panel.Show(n * 0.1f);
                         }
                     }
                     break;
                 case "btn_quests":
                     {
                         if (vars.have_quests) {
-                            _mp.Show(n * 0.1f);
+                            panel.Show(n * 0.1f);
                         }
                     }
                     break;
                 default:
-                    _mp.Show(n * 0.1f);
+                    panel.Show(n * 0.1f);
                     break;
                 }
                 n++;
@@ -131,8 +131,8 @@ public class HUDGlobalMap : MonoBehaviour
             InitMovingPanels();
         }
         if (moving_panels.Count > 0) {// если панели уже собраны
-            foreach (MovingPanel _mp in moving_panels) {
-                _mp.FastHide();
+            foreach (MovingPanel panel in moving_panels) {
+                panel.FastHide();
             }
         }
         FastHideMovingPanels2();
@@ -145,13 +145,13 @@ public class HUDGlobalMap : MonoBehaviour
 		// without one are skipped.
 		if (moving_panels_go) {
 			for (int i = 0; i < moving_panels_go.transform.childCount; i++) {
-				GameObject _go = moving_panels_go.transform.GetChild (i).gameObject;
-				MovingPanel _mp = null;
-				if (_go) {
-					_mp = _go.GetComponent<MovingPanel> ();
+				GameObject child = moving_panels_go.transform.GetChild (i).gameObject;
+				MovingPanel panel = null;
+				if (child) {
+					panel = child.GetComponent<MovingPanel> ();
 				}
-				if (_mp) {
-					moving_panels.Add (_mp);
+				if (panel) {
+					moving_panels.Add (panel);
 				}
 			}
 		}
@@ -171,21 +171,21 @@ public class HUDGlobalMap : MonoBehaviour
         if (vars.exp_level >= 3) vars.have_shop = true;
         if (vars.exp_level >= 4) vars.have_quests = true;
         // Buttons are matched by object name; any other name stays locked.
-        foreach (ButtonLocking _bl in btns_locks) {
-            switch (_bl.name) {
+        foreach (ButtonLocking btn_lock in btns_locks) {
+            switch (btn_lock.name) {
             case "btn_inventory":
                 if (vars.have_inventory) {
-                    _bl.Unlock();
+                    btn_lock.Unlock();
                 }
                 break;
             case "btn_collections":
                 if (vars.have_shop) {
-                    _bl.Unlock();
+                    btn_lock.Unlock();
                 }
                 break;
             case "btn_quests":
                 if (vars.have_quests) {
-                    _bl.Unlock();
+                    btn_lock.Unlock();
                 }
                 break;
             }
@@ -193,8 +193,8 @@ public class HUDGlobalMap : MonoBehaviour
 
         // Показываем панельки
         int n = 0;
-        foreach (MovingPanel2 _mp in moving_panels_2) {
-            _mp.Show(n * 0.1f);
+        foreach (MovingPanel2 panel in moving_panels_2) {
+            panel.Show(n * 0.1f);
             n++;
         }
     }
@@ -205,8 +205,8 @@ public class HUDGlobalMap : MonoBehaviour
         if (moving_panels_2.Length <= 0) {
             return;
         }
-        foreach (MovingPanel2 _mp in moving_panels_2) {
-            _mp.FastHide();
+        foreach (MovingPanel2 panel in moving_panels_2) {
+            panel.FastHide();
         }
     }
 }

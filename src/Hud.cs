@@ -176,17 +176,17 @@ public class Hud : MonoBehaviour
 					fx_pos.y += 30;
 					fx_pos.z = Layers.Level_Effects;
 					
-					GameObject fxDrop = Level.Instance.CreateGameObject("FxDropItem", fx_pos);
-					FxDrop fxd = null;
-					if(fxDrop)
+					GameObject fx_go = Level.Instance.CreateGameObject("FxDropItem", fx_pos);
+					FxDrop fx_drop = null;
+					if(fx_go)
 					{
-						fxd = fxDrop.GetComponent<FxDrop>();
-						fxDrop.name = fxDrop.name + " Droped";
+						fx_drop = fx_go.GetComponent<FxDrop>();
+						fx_go.name = fx_go.name + " Droped";
 					}
                         
-					if(fxd)
+					if(fx_drop)
 					{
-						fxd.sprite.SetSprite(item_name);
+						fx_drop.sprite.SetSprite(item_name);
 					}
 				}
                 
@@ -268,22 +268,21 @@ public class Hud : MonoBehaviour
 				fx_pos.y += 30;
 				fx_pos.z = Layers.Level_Effects;
 				
-				GameObject fxDrop = Level.Instance.CreateGameObject("FxDropItem", fx_pos);
-				FxDrop fxd = null;
-				if(fxDrop)
+				GameObject fx_go = Level.Instance.CreateGameObject("FxDropItem", fx_pos);
+				FxDrop fx_drop = null;
+				if(fx_go)
 				{
-					fxd = fxDrop.GetComponent<FxDrop>();
+					fx_drop = fx_go.GetComponent<FxDrop>();
 				}
                     
-				if(fxd)
+				if(fx_drop)
 				{
-					fxd.sprite.SetSprite("life_small");
+					fx_drop.sprite.SetSprite("life_small");
 				}
 	        }
         }
         if (life > 0) {
             Level.PlaySound("Bubble");
-            Hero h = Hero.Instance;
             if (Hero.Instance)
                 Hero.Instance.StartHealing();
         }
@@ -317,16 +316,16 @@ public class Hud : MonoBehaviour
 				fx_pos.y += 30;
 				fx_pos.z = Layers.Level_Effects;
 				
-				GameObject fxDrop = Level.Instance.CreateGameObject("FxDropItem", fx_pos);
-				FxDrop fxd = null;
-				if(fxDrop)
+				GameObject fx_go = Level.Instance.CreateGameObject("FxDropItem", fx_pos);
+				FxDrop fx_drop = null;
+				if(fx_go)
 				{
-					fxd = fxDrop.GetComponent<FxDrop>();
+					fx_drop = fx_go.GetComponent<FxDrop>();
 				}
                     
-				if(fxd)
+				if(fx_drop)
 				{
-					fxd.sprite.SetSprite("Gold");
+					fx_drop.sprite.SetSprite("Gold");
 				}
 	        }
         }
@@ -453,9 +452,7 @@ public class Hud : MonoBehaviour
 		if (minuts_string.Length == 1) minuts_string = "0" + minuts_string;
 		if (seconds_string.Length == 1) seconds_string = "0" + seconds_string;
 		
-		string text = minuts_string + ":" + seconds_string;
-		
-        return text;
+        return minuts_string + ":" + seconds_string;
     }
 	
 	public void SetVisibleSellPanel(bool visible){
