@@ -24,7 +24,6 @@ public class InventoryItem : MonoBehaviour
     // В соответствии от имени объекта активируем его способность.
 	public void Use()
     {
-		Hero _hero = Hero.Instance;
         switch (name)
         {
         case LevelObject.Item_AngryRock:
@@ -109,7 +108,7 @@ public class InventoryItem : MonoBehaviour
     }
 
     // Найти объекты для отталкивания
-    bool FindBlockForPush(int x, int y, bool flag)
+    bool FindBlockForPush(int x, int y, bool is_scan_cell)
     {
         // Cells outside the level count as blocked, so pushing stops at the edge.
         if (!Level.Instance.InLevel(x, y)) {
@@ -121,13 +120,13 @@ public class InventoryItem : MonoBehaviour
             if (lo.IsBlock()) {
                 return true;
             }
-            // flag true checks the cell being scanned: objects that block pushing but can be
-            // pushed themselves do not stop the scan. flag false checks the landing cell, where
-            // any push blocker stops the push.
-            if (flag && lo.block_for_pushing && !lo.can_be_pushed) {
+            // is_scan_cell true checks the cell being scanned: objects that block pushing but can
+            // be pushed themselves do not stop the scan. is_scan_cell false checks the landing
+            // cell, where any push blocker stops the push.
+            if (is_scan_cell && lo.block_for_pushing && !lo.can_be_pushed) {
                 return true;
             }
-            if (!flag && lo.block_for_pushing) {
+            if (!is_scan_cell && lo.block_for_pushing) {
                 return true;
             }
         }
@@ -137,17 +136,17 @@ public class InventoryItem : MonoBehaviour
     // Найти объекты для отталкивания
     List<LevelObject> FindObjectsForPush(int x, int y)
     {
-        List<LevelObject> _blocked_objs = new List<LevelObject>();
+        List<LevelObject> pushable_objs = new List<LevelObject>();
         if (!Level.Instance.InLevel(x, y)) {
-            return _blocked_objs;
+            return pushable_objs;
         }
         List<LevelObject> objs = GetLevelObjects(x, y);
         foreach (LevelObject lo in objs) {
             if (lo.can_be_pushed) {
-                _blocked_objs.Add(lo);
+                pushable_objs.Add(lo);
             }
         }
-        return _blocked_objs;
+        return pushable_objs;
     }
 
     // Отбросить в указанном направлении недвижимые объекты
@@ -168,8 +167,8 @@ public class InventoryItem : MonoBehaviour
             if (objs.Count <= 0) {
                 continue;
             }
-            int x2 = ox + dx * (i + 1); ;
-            int y2 = oy + dy * (i + 1); ;
+            int x2 = ox + dx * (i + 1);
+            int y2 = oy + dy * (i + 1);
             if (FindBlockForPush(x2, y2, false)) {
                 break;
             }
@@ -190,13 +189,13 @@ public class InventoryItem : MonoBehaviour
         // Any other item sells for 1 gold.
         Hud.Instance.ChangeGold(1);
         Vector3 pos = transform.position + new Vector3(0, 40, -200);
-        GameObject _go1 = Level.Instance.CreateGameObject("FxPickUpItem", pos);
-        FxPickUpItem _fx1 = null;
-        if (_go1) {
-            _fx1 = _go1.GetComponent<FxPickUpItem>();
+        GameObject fx_go = Level.Instance.CreateGameObject("FxPickUpItem", pos);
+        FxPickUpItem fx = null;
+        if (fx_go) {
+            fx = fx_go.GetComponent<FxPickUpItem>();
         }
-        if (_fx1) {
-            _fx1.sprite.SetSprite("Gold");
+        if (fx) {
+            fx.sprite.SetSprite("Gold");
         }
         Hud.Instance.RemoveItem(this, false);
     }

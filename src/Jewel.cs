@@ -25,8 +25,8 @@ public class Jewel : Item
 	public void SetRandom()
 	{
 		Variables vars = Saver.Instance.vars;
-		List<string> art_names = Info.GetJewelsNames();
-		Set(art_names[Random.Range(0, art_names.Count)]);
+		List<string> jewel_names = Info.GetJewelsNames();
+		Set(jewel_names[Random.Range(0, jewel_names.Count)]);
 	}
 
 	protected override void PickUp()

@@ -50,7 +50,7 @@ public class Langs
 		}
 		else
 		{
-			TextAsset t = Resources.Load<TextAsset>("langs") as TextAsset;
+			TextAsset t = Resources.Load<TextAsset>("langs");
 			if(t == null)
 			{
 				return;
@@ -61,22 +61,22 @@ public class Langs
 			}
 		}
 		// Lines split on newline only. A trailing '\r' is stripped per cell below.
-		string[] xml_lines = txt.Split("\n"[0]);
+		string[] lines = txt.Split("\n"[0]);
 		
 		// находим ширину
 		width = 0;
 		// One extra row is allocated. Cells never written, including short rows, stay null.
-		height = xml_lines.Length + 1;
-		for(int i = 0; i < xml_lines.Length; i++)
+		height = lines.Length + 1;
+		for(int i = 0; i < lines.Length; i++)
 		{
 			// The width is the longest row's cell count, so ragged rows leave null cells.
-			string[] parts = xml_lines[i].Split(";"[0]);
+			string[] parts = lines[i].Split(";"[0]);
 			width = Mathf.Max(width, parts.Length);
 		}
 		grid = new string[width, height];
-		for(int i = 0; i < xml_lines.Length; i++)
+		for(int i = 0; i < lines.Length; i++)
 		{
-			string[] parts = xml_lines[i].Split(";"[0]);
+			string[] parts = lines[i].Split(";"[0]);
 			for(int j = 0; j < parts.Length; j++)
 			{
                 grid[j, i] = parts[j];

@@ -246,7 +246,7 @@ public class Level : ButtonListener {
         } else if (!is_treasury_level && current_level_num >= 0 && current_level_num < StorageLevels.Instance.levels.Count) {
             // если мы играем реальный уровень, то создаем
             // его из инфо уровня
-            current_info_level = StorageLevels.Instance.levels[current_level_num] as InfoLevel;
+            current_info_level = StorageLevels.Instance.levels[current_level_num];
             CreateLevel(current_info_level);
 
             Hud.Instance.steps_left = GetNeedSteps();
@@ -265,8 +265,7 @@ public class Level : ButtonListener {
             // levels.
             Hud.Instance.steps_left = 1000;
 
-            GameObject obj;
-            obj = Instantiate(pref_treasury_panel, Vector3.zero, Quaternion.identity) as GameObject;
+            Instantiate(pref_treasury_panel, Vector3.zero, Quaternion.identity);
 
             Hud.Instance.gameObject.SetActive(false);
 
@@ -483,19 +482,19 @@ public class Level : ButtonListener {
             return 0;
         }
 
-        var lvs_sts = Saver.Instance.vars.levels_stars;
+        var levels_stars = Saver.Instance.vars.levels_stars;
 
-        int i = -1;
-        for (int l = 0; l < lvs_sts.Count; l++) {
-            if (lvs_sts[l] == 0) {
-                i = l;
+        int first_uncompleted = -1;
+        for (int i = 0; i < levels_stars.Count; i++) {
+            if (levels_stars[i] == 0) {
+                first_uncompleted = i;
                 break;
             }
         }
         // When every level has stars, the last level is returned instead of -1.
-        if (i == -1) i = lvs_sts.Count - 1;
+        if (first_uncompleted == -1) first_uncompleted = levels_stars.Count - 1;
 
-        return i;
+        return first_uncompleted;
     }
 
     public static int GetLastCompletedLevelNum() {
@@ -504,13 +503,13 @@ public class Level : ButtonListener {
             return 0;
         }
 
-        int c_i = 0;
-        var lvs_sts = Saver.Instance.vars.levels_stars;
-        for (int l = 0; l < lvs_sts.Count; l++) {
-            if (lvs_sts[l] > 0) c_i = l;
+        int last_completed = 0;
+        var levels_stars = Saver.Instance.vars.levels_stars;
+        for (int l = 0; l < levels_stars.Count; l++) {
+            if (levels_stars[l] > 0) last_completed = l;
         }
 
-        return c_i;
+        return last_completed;
     }
 
     /// <summary>Номер последнего уровня в последнем открытом паке</summary>
@@ -542,8 +541,8 @@ public class Level : ButtonListener {
             open_levels[StorageLevels.Instance.levels[lvl_num].level_pack - 1] = lvl_num;
         }
 
-        for (int lvl = open_packs.Length - 1; lvl >= 0; lvl--) {
-            if (open_packs[lvl]) return open_levels[lvl];
+        for (int pack = open_packs.Length - 1; pack >= 0; pack--) {
+            if (open_packs[pack]) return open_levels[pack];
         }
 
         return 0;
@@ -619,14 +618,14 @@ public class Level : ButtonListener {
 
     /// <summary>Специально для случая, когда мы грузим создание объектов в уровне по данным карт-медели</summary>
     public void CreateLevel(InfoLevel info_level) {
-        foreach (InfoObject il in info_level.objects) {
+        foreach (InfoObject info_obj in info_level.objects) {
 
-            string name = il.object_name;
+            string obj_name = info_obj.object_name;
 
-            int x = il.object_position_x;
-            int y = il.object_position_y;
+            int x = info_obj.object_position_x;
+            int y = info_obj.object_position_y;
 
-            CreateLevelObject(name, x, y);
+            CreateLevelObject(obj_name, x, y);
         }
 
         for (int i = 0; i < level_objects.Count; i++) {
@@ -719,24 +718,24 @@ public class Level : ButtonListener {
             vars.treasury_levels_completed++;
         }
 
-        int prev_s = 0;
-        int curr_s = Hud.Instance.stars_left;
+        int prev_stars = 0;
+        int curr_stars = Hud.Instance.stars_left;
         if (current_level_num < vars.levels_stars.Count) {
-            prev_s = vars.levels_stars[current_level_num];
+            prev_stars = vars.levels_stars[current_level_num];
         }
 
         // если звезд получилось больше, чем было, добавляем
-        if (current_level_num < vars.levels_stars.Count && curr_s > prev_s) {
-            vars.levels_stars[current_level_num] = curr_s;
+        if (current_level_num < vars.levels_stars.Count && curr_stars > prev_stars) {
+            vars.levels_stars[current_level_num] = curr_stars;
         }
 
         // The first win on a level gives 10 score. Reaching 3 stars for the first time gives
         // another 10, so a first win with 3 stars gives 20.
-        if (prev_s == 0) {
+        if (prev_stars == 0) {
             Saver.Instance.vars.AddScore(10);
         }
-        if (curr_s == 3 && prev_s != curr_s) {
-            Saver.Instance.vars.AddScore(10);
+        if (curr_stars == 3 && prev_stars != curr_stars) {
+            Saver.Instance.vars.AddScore(Info.add_scores_by_completed_level_3_stars);
         }
 
         Hero.Instance.gameObject.SetActive(false);
@@ -744,7 +743,7 @@ public class Level : ButtonListener {
         // Experience is the stars times the per-star rate plus intellect. It is stored per level,
         // and only the gain over the previous best is added. For example, with 2 stars, a rate of
         // 5 and intellect 1 the exp is 11; if the old best was 6, the player gains 5.
-        int exp = curr_s * Info.exp_at_one_star_after_compelet_level + vars.intellect;
+        int exp = curr_stars * Info.exp_at_one_star_after_compelet_level + vars.intellect;
 
         // This index into levels_exps has no bounds check, unlike the levels_stars checks above.
         int prev_exp = vars.levels_exps[current_level_num];
@@ -758,7 +757,7 @@ public class Level : ButtonListener {
 
         // The old exp and level are captured before the update so the completion dialog can
         // animate from the previous values.
-        int n_ex = vars.exp, n_my_el = vars.exp_level;
+        int old_exp = vars.exp, old_exp_level = vars.exp_level;
         if (exp > 0) vars.exp += exp;
         // At most one level-up is handled per win. The overflow above max_exp carries over.
         if (vars.exp >= vars.max_exp) {
@@ -778,7 +777,7 @@ public class Level : ButtonListener {
         if (db) {
             var dlgLvlC = db.GetComponent<DialogLevelCompleted>();
             if (dlgLvlC) {
-                dlgLvlC.Set(prev_s, curr_s, n_ex, n_my_el, exp);
+                dlgLvlC.Set(prev_stars, curr_stars, old_exp, old_exp_level, exp);
             }
         }
 
@@ -855,24 +854,21 @@ public class Level : ButtonListener {
         bool is_blocked = false;
 
         // есть ли на клетке монстр
-        bool search_event = false;
+        bool has_monster = false;
 
         // подсвечиваем попап
         foreach (var lo in lo_list) {
             if (lo.IsBlock()) is_blocked = true;
-            if (lo.is_monster) search_event = true;
+            if (lo.is_monster) has_monster = true;
 
             if (lo.X == x && lo.Y == y) lo.FxMouseDownPopup();
         }
-
-        int dx = Mathf.Abs(Hero.Instance.X - x);
-        int dy = Mathf.Abs(Hero.Instance.Y - y);
 
         Hero.Instance.SetMoveTarget(x, y);
 
         // The move effect is drawn only for cells inside the map that have no monster. A blocked
         // cell shows the red variant 26 units higher.
-        if (x >= 0 && x < width && y >= 0 && y < height && !search_event) {
+        if (x >= 0 && x < width && y >= 0 && y < height && !has_monster) {
             Vector3 pos = GetWorldByMap(x, y);
             pos.z = Layers.Level_Effects;
             if (is_blocked) pos.y += 26;
@@ -905,8 +901,8 @@ public class Level : ButtonListener {
 
         Hud.MouseOverObject = string.Empty;
         for (int i = 0; i < transform.childCount; i++) {
-            var obj = transform.GetChild(i);
-            var lo = obj.GetComponent<LevelObject>();
+            var child = transform.GetChild(i);
+            var lo = child.GetComponent<LevelObject>();
             if (lo != null && lo.X == x && lo.Y == y) {
                 Hud.MouseOverObject = lo.name;
             }
@@ -1050,9 +1046,7 @@ public class Level : ButtonListener {
         var p1 = all_vertex.Get(i1, j1);
         var p2 = all_vertex.Get(i2, j2);
 
-        List<Vertex> path = new List<Vertex>();
-
-        path = finder.FindPath(p1, p2);
+        List<Vertex> path = finder.FindPath(p1, p2);
 
         if (path != null && path.Count > 0) {
             // Only the first vertex of the found path is returned, not the whole route.
@@ -1128,9 +1122,9 @@ public class Level : ButtonListener {
     public List<LevelObject> GetLevelObjects(string obj_name) {
 
         List<LevelObject> lo_list = new List<LevelObject>();
-        foreach (LevelObject go in level_objects) {
-            if (go.name == obj_name) {
-                lo_list.Add(go);
+        foreach (LevelObject lo in level_objects) {
+            if (lo.name == obj_name) {
+                lo_list.Add(lo);
             }
         }
 
@@ -1173,9 +1167,9 @@ public class Level : ButtonListener {
     /// Поиск игрового объекта, если есть то вернет его, иначе null
     /// </summary>
     public LevelObject GetLevelObject(string obj_name) {
-        foreach (LevelObject go in level_objects) {
-            if (go.name == obj_name) {
-                return go;
+        foreach (LevelObject lo in level_objects) {
+            if (lo.name == obj_name) {
+                return lo;
             }
         }
 
@@ -1261,13 +1255,13 @@ public class Level : ButtonListener {
     public GameObject CreateImage(string image_name, Vector3 pos) {
         GameObject new_obj = Instance.CreateGameObject("Image", pos);
 
-        tk2dSprite obj = null;
+        tk2dSprite sprite = null;
         if (new_obj) {
-            obj = new_obj.GetComponent<tk2dSprite>();
+            sprite = new_obj.GetComponent<tk2dSprite>();
         }
 
-        if (obj) {
-            obj.SetSprite(image_name);
+        if (sprite) {
+            sprite.SetSprite(image_name);
         }
 
         return new_obj;
@@ -1288,10 +1282,10 @@ public class Level : ButtonListener {
     void InitFloors() {
         floors.Clear();
         for (int i = 0; i < floor.transform.childCount; i++) {
-            GameObject item = floor.transform.GetChild(i).gameObject;
-            Floor pos = item.GetComponent<Floor>();
-            if (pos != null) {
-                floors.Add(pos);
+            GameObject child = floor.transform.GetChild(i).gameObject;
+            Floor floor_tile = child.GetComponent<Floor>();
+            if (floor_tile != null) {
+                floors.Add(floor_tile);
             }
         }
     }
@@ -1582,7 +1576,6 @@ public class Level : ButtonListener {
     public void NextLevelStack()
     {
         var vars = Saver.Instance.vars;
-        int curr_level = current_level_num;
 
         // стэк действий пуст, пора начать играть
         if (start_level_stack.Count <= 0)

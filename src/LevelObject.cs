@@ -102,11 +102,11 @@ public class LevelObject : MonoBehaviour
 				GameObject go = tr.GetChild(i).gameObject;
 				if (go.name == "sprite")
 				{
-					sprite = go.gameObject.GetComponent<tk2dSprite>();
+					sprite = go.GetComponent<tk2dSprite>();
 				}
 				else if (go.name == "shadow")
 				{
-					shadow = go.gameObject.GetComponent<tk2dSprite>();
+					shadow = go.GetComponent<tk2dSprite>();
 				}
 			}
 		}

@@ -90,11 +90,11 @@ public class LevelRoom : ButtonBase
         if(GlobalGame.show_dialog_start_level_in_global_map)
         {
             // показываем диалог начала уровня
-            DialogStartLevelOnGlobalMap diglg = DialogManager.Instance.ShowDialog<DialogStartLevelOnGlobalMap>("DialogStartLevelOnGlobalMap");
+            DialogStartLevelOnGlobalMap dlg = DialogManager.Instance.ShowDialog<DialogStartLevelOnGlobalMap>("DialogStartLevelOnGlobalMap");
             // The dialog is filled only for an index inside the saved star list, so out-of-range
             // levels show an unset dialog.
-            if (diglg && level_num >= 0 && level_num < vars.levels_stars.Count)
-                diglg.Set(level_num);
+            if (dlg && level_num >= 0 && level_num < vars.levels_stars.Count)
+                dlg.Set(level_num);
         }
         else
         {

@@ -80,9 +80,9 @@ public class MazeWithWallsGen
 				if (cells.Count <= 0)
 					break;
 				
-				Vector2 dv = cells[Random.Range(0, cells.Count)];
-				x0 = (int)dv.x;
-				y0 = (int)dv.y;
+				Vector2 next_cell = cells[Random.Range(0, cells.Count)];
+				x0 = (int)next_cell.x;
+				y0 = (int)next_cell.y;
 				walls.Set(x0, y0, false);
 				
 				// The corridor stops after max_len + 1 carved steps beyond its start cell, or
