@@ -14,8 +14,8 @@ public class MovingPanel : MonoBehaviour
     private GameObject core;
     [SerializeField]
     private Vector2 start_pos = Vector2.zero;
-    private Vector3 start_offset = Vector3.zero;
-    private Vector3 finish_offset = Vector3.zero;
+    private Vector3 start_position = Vector3.zero;
+    private Vector3 finish_position = Vector3.zero;
 
     private float timer = 0;
     private float time = 0.8f;
@@ -25,9 +25,9 @@ public class MovingPanel : MonoBehaviour
 
     void Start()
     {
-        finish_offset = core.transform.localPosition;
-        start_offset.Set(start_pos.x, start_pos.y, 0);
-        start_offset += finish_offset;
+        finish_position = core.transform.localPosition;
+        start_position.Set(start_pos.x, start_pos.y, 0);
+        start_position += finish_position;
     }
 
     void Update()
@@ -45,13 +45,13 @@ public class MovingPanel : MonoBehaviour
             if (t > 1) t = 1;
             if (show)
             {
-                core.transform.localPosition = start_offset + (finish_offset - start_offset) * Easing.EaseOutBack(t, 0, 1, 1, 1);
+                core.transform.localPosition = start_position + (finish_position - start_position) * Easing.EaseOutBack(t, 0, 1, 1, 1);
             }
             else
             {
                 // Hiding also uses EaseOutBack, so it overshoots past the start offset before
                 // settling.
-                core.transform.localPosition = finish_offset + (start_offset - finish_offset) * Easing.EaseOutBack(t, 0, 1, 1, 1);
+                core.transform.localPosition = finish_position + (start_position - finish_position) * Easing.EaseOutBack(t, 0, 1, 1, 1);
             }
             if (t >= 1)
             {
@@ -85,7 +85,7 @@ public class MovingPanel : MonoBehaviour
     public void FastHide()
     {
         // Does not clear show, so a pending Show animation still overrides this.
-        core.transform.localPosition = start_offset;   
+        core.transform.localPosition = start_position;   
     }
 
     public void Hide()

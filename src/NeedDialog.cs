@@ -66,17 +66,17 @@ public class NeedDialog : MonoBehaviour
         // object or texture throws.
         GameObject go = GameObject.Find("Image");
         SpriteRenderer spr = go.GetComponent<SpriteRenderer>();
-        Texture2D result_text = Resources.Load<Texture2D>(img);
-        spr.sprite = Sprite.Create(result_text, new Rect(0, 0, result_text.width, result_text.height), new Vector2(0.5f, 0.5f));
+        Texture2D texture = Resources.Load<Texture2D>(img);
+        spr.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
         string str_count = string.Empty;    
         // The count label appears only for counts above 1.
         if (count > 1)
             str_count = "x " + count.ToString();
-        GameObject go2 = GameObject.Find("Count");
-        if(go2)
+        GameObject count_go = GameObject.Find("Count");
+        if(count_go)
         {
-            TextMesh txt = go2.GetComponent<TextMesh>();
+            TextMesh txt = count_go.GetComponent<TextMesh>();
             txt.text = str_count;
         }
         // если выезжает за верхуню границу, то поднимем позицию

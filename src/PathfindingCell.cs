@@ -96,10 +96,10 @@ public class PathfindingCell
 		q.Add(start);
 		start.distance = 0;
 
-		int desp = 0;
-		bool is_founded = false;
+		int steps = 0;
+		bool is_found = false;
 
-		while(!is_founded)
+		while(!is_found)
 		{
 			if (q.Count <= 0)
 				break;
@@ -130,13 +130,13 @@ public class PathfindingCell
 				{
 					// Example: stepping from a cell with resistance 0 into one with resistance 2
 					// costs 1 + 0 + 2 = 3.
-					int new_distance = 1;
+					int step_cost = 1;
 
-					new_distance += current.resistance + c.resistance;
+					step_cost += current.resistance + c.resistance;
 
-					if (current.distance + new_distance < c.distance)
+					if (current.distance + step_cost < c.distance)
 					{
-						c.distance = current.distance + new_distance;
+						c.distance = current.distance + step_cost;
 						c.last_cell = current;
 
 						q.Add(c);
@@ -149,20 +149,20 @@ public class PathfindingCell
 			// The outer loop ends when finish is taken from the queue, with its shortest distance.
 			if (current == finish)
 			{
-				is_founded = true;
+				is_found = true;
 			}
 			// Expansions are capped at 1000. If finish has not been reached by then, its distance
 			// stays 30000 and null is returned.
-			if ((++desp) > 1000)
+			if ((++steps) > 1000)
 				break;
 		}
 
 		if (finish.distance >= 30000)
 			return null;
 
-		desp = 0;
-		List<PathCell> path0 = new List<PathCell>();
-		path0.Add(finish);
+		steps = 0;
+		List<PathCell> back_path = new List<PathCell>();
+		back_path.Add(finish);
 		
 		// Walks last_cell links back from finish and stops before start, so start is left out. For
 		// example, from (0,0) to (2,0) the reversed result is (1,0), (2,0).
@@ -175,16 +175,16 @@ public class PathfindingCell
 				break;
 			
 			finish = lc;
-			path0.Add(finish);
+			back_path.Add(finish);
 
-			if ((++desp) > 1000)
+			if ((++steps) > 1000)
 				break;
 		}
 
 		List<Vector2> path = new List<Vector2>();
-		for (int i = path0.Count - 1; i >= 0; i--)
+		for (int i = back_path.Count - 1; i >= 0; i--)
 		{
-			path.Add(new Vector2(path0[i].x, path0[i].y));
+			path.Add(new Vector2(back_path[i].x, back_path[i].y));
 		}
 
 		return path;

@@ -151,23 +151,23 @@ public class PreviewLevel : ButtonListener
 
 	public void SortLevelObjects()
 	{
-		int i_1 = 0;
+		int min_i = 0;
 		// Selection sort by world y, from lowest to highest.
 		for (int i = 0; i < preview_objects.Count - 1; i++)
 		{
-			i_1 = i;
+			min_i = i;
 			for (int j = i + 1; j < preview_objects.Count; j++)
 			{
-				if (preview_objects[j].transform.position.y < preview_objects[i_1].transform.position.y)
+				if (preview_objects[j].transform.position.y < preview_objects[min_i].transform.position.y)
 				{
-					i_1 = j;
+					min_i = j;
 				}
 			}
-			if (i_1 != i)
+			if (min_i != i)
 			{
-				GameObject c = preview_objects[i];
-				preview_objects[i] = preview_objects[i_1];
-				preview_objects[i_1] = c;
+				GameObject tmp = preview_objects[i];
+				preview_objects[i] = preview_objects[min_i];
+				preview_objects[min_i] = tmp;
 			}
 		}
 
@@ -184,9 +184,9 @@ public class PreviewLevel : ButtonListener
 	{
 		// The cell size is one sixth of the distance between the two floor markers. For example,
 		// marker x values 60 and 0 give 10 per cell.
-		float cons = (floor_poses[0].localPosition.x - floor_poses[1].localPosition.x) / 6f;
-		float x = floor_poses[0].localPosition.x + i * cons;
-		float y = floor_poses[0].localPosition.y + j * cons;
+		float cell_size = (floor_poses[0].localPosition.x - floor_poses[1].localPosition.x) / 6f;
+		float x = floor_poses[0].localPosition.x + i * cell_size;
+		float y = floor_poses[0].localPosition.y + j * cell_size;
 		return new Vector3(x, y);
 	}
 

@@ -106,7 +106,7 @@ public class RandGenMap {
 			SetObject(LevelObject.Other_Stings);
 		}
 
-		int monsters_count_1 = Random.Range (1, 3);
+		int monsters_count = Random.Range (1, 3);
 
 		List <string> monsters = new List<string> ();
 		
@@ -117,7 +117,7 @@ public class RandGenMap {
 		monsters.Add(LevelObject.Monster_Skeleton);
 		monsters.Add(LevelObject.Monster_Bat);
 
-		for(int i = 0; i < monsters_count_1; i++){
+		for(int i = 0; i < monsters_count; i++){
 			SetObject(monsters[Random.Range (0, monsters.Count)]);
 		}
 
@@ -129,7 +129,7 @@ public class RandGenMap {
 			SetObject(LevelObject.Other_Web);
 		}
 
-		int items_count_1 = Random.Range (1, 3);
+		int items_count = Random.Range (1, 3);
 
 		List <string> items = new List<string> ();
 		
@@ -140,7 +140,7 @@ public class RandGenMap {
 		items.Add(LevelObject.Item_PotionLife);
 		items.Add(LevelObject.Item_Torchlight);
 		
-		for(int i = 0; i < items_count_1; i++){
+		for(int i = 0; i < items_count; i++){
 			SetObject(items[Random.Range (0, items.Count)]);
 		}
 		
@@ -266,9 +266,8 @@ public class RandGenMap {
 	}
 
 	private void SetWall(int x, int y) {
-		object o = map.Get (x, y);
 		// A cell that is not 0 is left alone, so a wall never replaces an object or another wall.
-		if (o != null && (int)o != 0) {
+		if (map.Get (x, y) != 0) {
 			return;		
 		}
 
@@ -301,8 +300,8 @@ public class RandGenMap {
 		
 		// Ten random swaps shuffle the four cells; integer Range gives indices 0 to 3.
 		for(int i = 0; i < 10; i++){
-			int r1 = (int) UnityEngine.Random.Range(0, pos_list.Count);
-			int r2 = (int) UnityEngine.Random.Range(0, pos_list.Count);
+			int r1 = UnityEngine.Random.Range(0, pos_list.Count);
+			int r2 = UnityEngine.Random.Range(0, pos_list.Count);
 			Vector2 p = pos_list[r1];
 			pos_list[r1] = pos_list[r2];
 			pos_list[r2] = p;
@@ -313,9 +312,7 @@ public class RandGenMap {
 		for(int i = 0; i < pos_list.Count; i++){
 			int x = (int) pos_list[i].x;
 			int y = (int) pos_list[i].y;
-			bool check = CheckAreas (x, y);
-					
-			if(check){
+			if(CheckAreas (x, y)){
 				map.Set (x, y, 99);
 				break;
 			}
@@ -367,8 +364,7 @@ public class RandGenMap {
 		List<Vector2> free = new List<Vector2>();
 		for(int i = 0; i < map.width; i++) {
 			for(int j = 0; j < map.height; j++) {
-				object o = map.Get(i, j);
-				if ((o != null) && ((int)o == place_type)) {
+				if (map.Get(i, j) == place_type) {
 					free.Add(new Vector2(i, j));
 				}
 			}
@@ -386,11 +382,7 @@ public class RandGenMap {
 	}
 			 
 	private int GetMap(int x, int y) {
-		object o = map.Get(x, y);
-		if (o == null) {
-			return 0;
-		}
-		return (int)o;
+		return map.Get(x, y);
 	}
 	
 	private List<Vector2> FindRects() {
@@ -464,30 +456,23 @@ public class RandGenMap {
 			for(int k = 0; k < 50; k++) {
 				for(int i = 0; i < this.map.width; i++) {
 					for(int j = 0; j < this.map.height; j++) {
-						int pl = arr.Get(i, j);
-						if(pl != 1){
+						if(arr.Get(i, j) != 1){
 							continue;
 						}
 						
-						object o = null;
-	
-						o = arr.Get(i + 1, j);
-						if (o != null && (int)o == 0) {
+						if (arr.Get(i + 1, j) == 0) {
 							arr.Set(i + 1, j, 1);
 						}
 
-						o = arr.Get(i, j + 1);
-						if (o != null && (int)o == 0) {
+						if (arr.Get(i, j + 1) == 0) {
 							arr.Set(i, j + 1, 1);
 						}
 
-						o = arr.Get(i - 1, j);
-						if (o != null && (int)o == 0) {
+						if (arr.Get(i - 1, j) == 0) {
 							arr.Set(i - 1, j, 1);
 						}
 						
-						o = arr.Get(i, j - 1);
-						if (o != null && (int)o == 0) {
+						if (arr.Get(i, j - 1) == 0) {
 							arr.Set(i, j - 1, 1);
 						}
 					}

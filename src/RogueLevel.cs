@@ -189,13 +189,13 @@ public class RogueLevel : MonoBehaviour
     /// </summary>
     public Vector2 GetDirection(int x1, int y1, int x2, int y2)
     {
-        Array2d<int> a = new Array2d<int>(width, height);
+        Array2d<int> resist_map = new Array2d<int>(width, height);
         foreach (rLevelObject lo in level_objects)
         {
-            a.Set(lo.x, lo.y, lo.GetResistance());
+            resist_map.Set(lo.x, lo.y, lo.GetResistance());
         }
 
-        return pathfinder.GetDirection(a, x1, y1, x2, y2);
+        return pathfinder.GetDirection(resist_map, x1, y1, x2, y2);
     }
 
     /// <summary>
@@ -205,22 +205,22 @@ public class RogueLevel : MonoBehaviour
     /// </summary>
     public void SortLevelObjects()
     {
-        int num = 0;
-        for (int k = 0; k < level_objects.Count - 1; k++)
+        int min_i = 0;
+        for (int i = 0; i < level_objects.Count - 1; i++)
         {
-            num = k;
-            for (int l = k + 1; l < level_objects.Count; l++)
+            min_i = i;
+            for (int j = i + 1; j < level_objects.Count; j++)
             {
-                if (level_objects[l].transform.position.y < level_objects[num].transform.position.y)
+                if (level_objects[j].transform.position.y < level_objects[min_i].transform.position.y)
                 {
-                    num = l;
+                    min_i = j;
                 }
             }
-            if (num != k)
+            if (min_i != i)
             {
-                rLevelObject value = level_objects[k];
-                level_objects[k] = level_objects[num];
-                level_objects[num] = value;
+                rLevelObject tmp = level_objects[i];
+                level_objects[i] = level_objects[min_i];
+                level_objects[min_i] = tmp;
             }
         }
         for (int j = 0; j < level_objects.Count; j++)

@@ -224,9 +224,9 @@ public class Saver
 		byte[] bytes = Convert.FromBase64String(s);
 
 		var desr = new DESCryptoServiceProvider();
-		byte[] encryptedBytes = desr.CreateDecryptor(key, iv).TransformFinalBlock(bytes, 0, bytes.Length);
+		byte[] decryptedBytes = desr.CreateDecryptor(key, iv).TransformFinalBlock(bytes, 0, bytes.Length);
 		var encoding = new UnicodeEncoding();
-		return encoding.GetString(encryptedBytes);
+		return encoding.GetString(decryptedBytes);
 	}
 
 	#endregion
