@@ -89,7 +89,7 @@ public class DialogHero : DialogBase
         int stars_count = v.GetStarsCount();
         // Experience is 10 per star, wrapped by max_exp for the bar, e.g. 23 stars with a max_exp
         // of 100 give 230, shown as 30 / 100.
-        int exp = stars_count * 10;
+        int exp = stars_count * Info.exp_at_one_star_after_compelet_level;
         int exp_level = v.GetExpLevel();
 
         exp %= v.max_exp;

@@ -904,7 +904,7 @@ public class GlobalMap : ButtonListener {
 				if (found_level_num >= 0 && found_level_num < vars.levels_stars.Count) {
 					int st = vars.levels_stars[found_level_num];
 					vars.levels_stars[found_level_num] = 0;
-					vars.exp = vars.GetStarsCount()*10;
+					vars.exp = vars.GetStarsCount()*Info.exp_at_one_star_after_compelet_level;
 					vars.exp_level = vars.exp/vars.max_exp;
 					vars.exp = vars.exp%vars.max_exp;
 					

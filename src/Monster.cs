@@ -126,8 +126,8 @@ public class Monster : LevelObject
 	{
 		base.Burn ();
 		Level.PlaySound("flame");
-		LevelObject d = Level.Instance.CreateLevelObject("Cinder", X, Y, Layers.Level_OnFloor);
-		d.Init();
+		LevelObject cinder = Level.Instance.CreateLevelObject("Cinder", X, Y, Layers.Level_OnFloor);
+		cinder.Init();
 		Vector3 pos = this.transform.position;
 		pos.y += 30.0f;
 		pos.z = Layers.Level_Effects;

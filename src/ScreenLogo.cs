@@ -144,8 +144,7 @@ public class ScreenLogo: MonoBehaviour
 		}
 
 		LogoState state = states[0];
-		float delta = Time.deltaTime;
-		state.timer += delta;
+		state.timer += Time.deltaTime;
 		// A state's time counts from its start, so a fade shorter than its state finishes before
 		// the next state begins. For example, 0.75 s of fade-in, then the logo holds for the rest
 		// of 2 s.

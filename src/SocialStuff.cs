@@ -37,12 +37,11 @@ public class SocialStuff {
             {
                 if (authenticated && Social.localUser.authenticated) 
                 {
-                    foreach (var i in gameAchId) 
+                    foreach (var quest in gameAchId) 
                     {
                         var v = Saver.Instance.vars;
-                        bool check = v.QuestCheck(i);
-                        if (check)// условие включения выполнения
-                            ReportAchievement(i, 100);
+                        if (v.QuestCheck(quest))// условие включения выполнения
+                            ReportAchievement(quest, 100);
                     }
                 }
             });
@@ -51,7 +50,7 @@ public class SocialStuff {
     /// <summary>
     /// Platform achievement ids, kept index for index with gameAchId.
     /// </summary>
-    private static readonly string[] achi = new string[] {
+    private static readonly string[] platformAchId = new string[] {
         "quest_to_kill_10_monsters",
         "quest_to_kill_50_monsters",
         "quest_to_kill_100_monsters",
@@ -75,17 +74,17 @@ public class SocialStuff {
     /// </summary>
     public static int GetId(string ach)
     {
-        return System.Array.FindIndex(gameAchId, delegate(string author) { return author == ach; });
+        return System.Array.FindIndex(gameAchId, delegate(string id) { return id == ach; });
     }
     
-	public static void ReportAchievement(string a, double progress)
+	public static void ReportAchievement(string quest, double progress)
     {   
-        int id = GetId(a); 
+        int id = GetId(quest); 
         // Unknown quest names are ignored and not reported.
         if (id < 0)
             return;
         // The game quest name is turned into the platform id at the same index.
-        Social.ReportProgress(achi[id], progress, ( bool res )  => {
+        Social.ReportProgress(platformAchId[id], progress, ( bool res )  => {
             
                 if (res)
                 {

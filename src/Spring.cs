@@ -4,7 +4,7 @@ public class Spring : MonoBehaviour {
 
 	public float scale = 1;
 	private float target_scale = 1;
-	private float accelerator;
+	private float velocity;
 	private Vector2 baseScale = new Vector2(1,1);
 
 	// Use this for initialization
@@ -24,12 +24,12 @@ public class Spring : MonoBehaviour {
 		if(f>5)f = 5;
 		if(f<-5)f = -5;
 
-		accelerator += f;
+		velocity += f;
 		// Damping by 0.7 each frame makes the scale overshoot and settle rather than oscillate
 		// forever.
-		accelerator *= 0.7f;
+		velocity *= 0.7f;
 
-		scale +=accelerator;
+		scale +=velocity;
 
 		// Clamped to 0..1.2, so a target above 1.2 is never reached.
 		if(scale>1.2f)scale = 1.2f;

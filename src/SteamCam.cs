@@ -24,9 +24,9 @@ public class SteamCam : MonoBehaviour {
         {
 
             Vector3 p = this.transform.position;
-            float tar = Hero.Instance.transform.position.y + 30;
+            float target_y = Hero.Instance.transform.position.y + 30;
 
-            p.y += (tar - p.y) * Time.deltaTime * 5;
+            p.y += (target_y - p.y) * Time.deltaTime * 5;
             if (p.y > 200)
                 p.y = 200;
             if (p.y < -140)

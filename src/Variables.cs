@@ -257,16 +257,12 @@ public class Variables
 		// closed.
 		float past_second = GetCurrentTime () - remembed_seconds;
 		
-		float old_sec = second_delay_add_energy;
 		InitEnergy (past_second);
-		float new_sec = second_delay_add_energy;
 	}
 
 	public void PreSave()
 	{
 		remembed_seconds = GetCurrentTime ();
-		
-		float old_sec = second_delay_add_energy;
 	}
 
 	public void Update()
@@ -403,9 +399,9 @@ public class Variables
 	{
 		second_delay_add_energy -= past_second;
 		// Keeps the countdown at most 900 s when past_second is negative.
-		if (second_delay_add_energy >= 900.0f)
+		if (second_delay_add_energy >= Info.RESPAWN_ENERGY_TIME)
 		{
-			second_delay_add_energy = 900.0f;
+			second_delay_add_energy = Info.RESPAWN_ENERGY_TIME;
 		}
 
 		if (second_delay_add_energy < 0.0f)
@@ -417,7 +413,7 @@ public class Variables
 			}
 
 			float s = -second_delay_add_energy;
-			int add_energy = (int)(s / 900.0f);
+			int add_energy = (int)(s / Info.RESPAWN_ENERGY_TIME);
 			energy += add_energy;
 			if (energy > max_energy)
 			{
@@ -443,7 +439,7 @@ public class Variables
 			second_delay_add_energy -= Time.deltaTime;
 			if (second_delay_add_energy < 0.0f)
 			{
-				second_delay_add_energy = 900.0f;
+				second_delay_add_energy = Info.RESPAWN_ENERGY_TIME;
 				ChangeEnergy(1);
 
 				if (EnergyPanel.Instance)
@@ -456,7 +452,7 @@ public class Variables
 		// Restarts the countdown whenever it has ended and energy is still below max.
 		if (second_delay_add_energy <= 0.0f && energy < max_energy)
 		{
-			second_delay_add_energy = 900.0f;
+			second_delay_add_energy = Info.RESPAWN_ENERGY_TIME;
 		}
 	}
 
@@ -490,7 +486,7 @@ public class Variables
 
 		if (second_delay_add_energy <= 0.0f && energy < max_energy)
 		{
-			second_delay_add_energy = 900.0f;
+			second_delay_add_energy = Info.RESPAWN_ENERGY_TIME;
 		}
 	}
 	
@@ -572,7 +568,7 @@ public class Variables
 	/// </summary>
 	public int GetExpLevel()
 	{
-		int exp_value = GetStarsCount () * 10;
+		int exp_value = GetStarsCount () * Info.exp_at_one_star_after_compelet_level;
 		int level = 1 + exp_value / max_exp;
 
 		return level;
@@ -583,7 +579,7 @@ public class Variables
 	/// </summary>
 	public int GetExp()
 	{
-		int exp_value = GetStarsCount () * 10;
+		int exp_value = GetStarsCount () * Info.exp_at_one_star_after_compelet_level;
 		exp_value = exp_value % max_exp;
 
 		return exp_value;

@@ -53,8 +53,8 @@ public class Web : LevelObject
 	{
 		base.Burn ();
 		Level.PlaySound("flame");
-		LevelObject d = Level.Instance.CreateLevelObject("Cinder", X, Y, Layers.Level_OnFloor);
-		d.Init();
+		LevelObject cinder = Level.Instance.CreateLevelObject("Cinder", X, Y, Layers.Level_OnFloor);
+		cinder.Init();
 		Vector3 pos = this.transform.position;
 		pos.z = Layers.Level_Effects;
 		Level.Instance.CreateGameObject("FxFlame", pos);

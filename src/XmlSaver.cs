@@ -59,11 +59,11 @@ public class XmlSaver
 		}
 		else
 		{
-			TextAsset bindata= Resources.Load ("Levels") as TextAsset;
-			if (bindata == null)
+			TextAsset levels_asset= Resources.Load ("Levels") as TextAsset;
+			if (levels_asset == null)
 				return;
 			
-			xml_text = bindata.text;
+			xml_text = levels_asset.text;
 		}
 
 		XmlDocument doc = new XmlDocument ();
@@ -126,9 +126,7 @@ public class XmlSaver
 				level.level_min_steps = attr.Value;
 			}
 			
-			XmlNodeList childNodes = node.ChildNodes;
-			
-			foreach (XmlNode childNode in childNodes)
+			foreach (XmlNode childNode in node.ChildNodes)
 			{
 				// Every child must be an element with name, x and y attributes. A missing
 				// attribute or a non-numeric coordinate throws, leaving the level list only partly
@@ -160,12 +158,12 @@ public class XmlSaver
 			return;
 		
 		XmlDocument xmldoc = new XmlDocument();
-		XmlNode xmlnode = xmldoc.CreateElement ("levels");
-		xmldoc.AppendChild (xmlnode);
+		XmlNode levels_node = xmldoc.CreateElement ("levels");
+		xmldoc.AppendChild (levels_node);
 		
-		XmlNode xmlnode1;
+		XmlNode object_node;
 		XmlAttribute xmlattrib;
-		XmlNode xmlnode2;
+		XmlNode level_node;
 		
 		List<InfoLevel> levels = StorageLevels.Instance.levels;
 		
@@ -173,50 +171,50 @@ public class XmlSaver
 		{
 			InfoLevel level = levels [i];
 			
-			xmlnode2 = xmldoc.CreateElement ("level");
+			level_node = xmldoc.CreateElement ("level");
 			
 			xmlattrib = xmldoc.CreateAttribute ("name");
 			xmlattrib.Value = level.level_name;
-			xmlnode2.Attributes.Append (xmlattrib);
+			level_node.Attributes.Append (xmlattrib);
 
 			xmlattrib = xmldoc.CreateAttribute ("size");
 			xmlattrib.Value = level.level_size;
-			xmlnode2.Attributes.Append (xmlattrib);
+			level_node.Attributes.Append (xmlattrib);
 
 			xmlattrib = xmldoc.CreateAttribute ("pack");
 			xmlattrib.Value = level.level_pack.ToString ();
-			xmlnode2.Attributes.Append (xmlattrib);
+			level_node.Attributes.Append (xmlattrib);
 			
 			xmlattrib = xmldoc.CreateAttribute ("help");
 			xmlattrib.Value = level.level_help;
-			xmlnode2.Attributes.Append (xmlattrib);
+			level_node.Attributes.Append (xmlattrib);
 			
 			xmlattrib = xmldoc.CreateAttribute ("min_steps");
 			xmlattrib.Value = level.level_min_steps;
-			xmlnode2.Attributes.Append (xmlattrib);
+			level_node.Attributes.Append (xmlattrib);
 			
 			for (int j = 0; j < level.objects.Count; j++)
 			{
 				InfoObject o = level.objects [j];
 				
-				xmlnode1 = xmldoc.CreateElement ("object");
+				object_node = xmldoc.CreateElement ("object");
 				
 				xmlattrib = xmldoc.CreateAttribute ("name");
 				xmlattrib.Value = o.object_name;
-				xmlnode1.Attributes.Append (xmlattrib);
+				object_node.Attributes.Append (xmlattrib);
 				
 				xmlattrib = xmldoc.CreateAttribute ("x");
 				xmlattrib.Value = o.object_position_x.ToString ();
-				xmlnode1.Attributes.Append (xmlattrib);
+				object_node.Attributes.Append (xmlattrib);
 				
 				xmlattrib = xmldoc.CreateAttribute ("y");
 				xmlattrib.Value = o.object_position_y.ToString ();
-				xmlnode1.Attributes.Append (xmlattrib);
+				object_node.Attributes.Append (xmlattrib);
 				
-				xmlnode2.AppendChild (xmlnode1);
+				level_node.AppendChild (object_node);
 			}
 			
-			xmlnode.AppendChild (xmlnode2);
+			levels_node.AppendChild (level_node);
 		}
 		
 		xmldoc.Save (GetPath ());

@@ -48,8 +48,7 @@ public class rLevelObject : MonoBehaviour
     {
         float timer = 0;
         float time = 0.5f;
-        Vector3 v = this.transform.localPosition;
-        float z = v.z;
+        float z = this.transform.localPosition.z;
         is_moving = true;
         Vector3 st = RogueLevel.instance.MapToScreen(x, y);
         st.z = z;

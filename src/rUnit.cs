@@ -28,11 +28,11 @@ public class rUnit : rLevelObject
         {
             if (move_target_x != x ||move_target_y != y)
             {
-                Vector2 d = RogueLevel.instance.GetDirection(x, y, move_target_x, move_target_y);
+                Vector2 next_cell = RogueLevel.instance.GetDirection(x, y, move_target_x, move_target_y);
 
                 // The returned vector is used as a cell, so the step is its offset from the
-                // current cell. At (4,3) with d = (3,3), the unit moves by (-1,0).
-                StartCoroutine(Moving((int)d.x - x, (int)d.y - y));
+                // current cell. At (4,3) with next_cell = (3,3), the unit moves by (-1,0).
+                StartCoroutine(Moving((int)next_cell.x - x, (int)next_cell.y - y));
             }
         }
     }
