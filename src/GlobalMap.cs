@@ -734,14 +734,14 @@ public class GlobalMap : ButtonListener {
 	public void OpenTreasuryLevel() {
 		Variables vars = Saver.Instance.vars;
 		List<int> treasury_candidates = new List<int>();
-		List<InfoLevel> levels = StorageLevels.Instance.levels;
+		List<InfoLevel> stored_levels = StorageLevels.Instance.levels;
 		// Collects levels from index 10 upward that have no level_help text, and stops at the
 		// first level without stars.
-		for (int i = 10; i < vars.levels_stars.Count && i < levels.Count; ++i) {
+		for (int i = 10; i < vars.levels_stars.Count && i < stored_levels.Count; ++i) {
 			if (vars.levels_stars[i] <= 0) {
 				break;
 			}
-			if (levels[i].level_help == string.Empty) {
+			if (stored_levels[i].level_help == string.Empty) {
 				treasury_candidates.Add(i);
 			}
 		}
